@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class ArrowDownController : MonoBehaviour {
+	
+	private float spriteHeight;
+	
+	private float moveTime = 2.0f;
+	
+	// Use this for initialization
+	private void Start () {
+		tk2dSprite sprite = GetComponent<tk2dSprite>();
+		spriteHeight = sprite.GetBounds().size.y;
+		
+		Move();
+	}
+	
+	public void Move() {
+		// Drifts up by four sprite heights every 2 s and loops from its start. It ignores time
+		// scale, so it keeps moving while the game is paused.
+		iTween.MoveTo(gameObject, 
+			iTween.Hash( "y", transform.localPosition.y + spriteHeight * 4, 
+				"time", moveTime,
+				"islocal", true,
+				"looptype", iTween.LoopType.loop,
+				"easetype", iTween.EaseType.linear, 
+				"ignoretimescale", true,
+				"space", Space.Self
+			)
+		);
+	}
+}

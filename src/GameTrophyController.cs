@@ -1,0 +1,187 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Collects the ids of trophies newly earned in the last run and hands them out one at a time. Each
+/// id is listed at most once per check.
+/// </summary>
+public class GameTrophyController : MonoBehaviour {
+	
+	private LinkedList<int> trophiesAchieved;	
+	
+	void Awake () {
+		trophiesAchieved = new LinkedList<int> ();
+	}
+	
+	/**
+	 * So it is the distance that belongs to current level
+	 */ 
+	private void CheckTotalDistanceAchieved () {
+		
+		float playerDistance = GameState.CURRENT_DISTANCE;
+		// Lifetime totals are stored value plus this run. For example, a stored 4000 plus 700 this
+		// run gives 4700, which is then tested against the three tiers.
+		float totalDistance = GameParams.TROPHY_TOTAL_DIST + playerDistance;		
+		
+		// A tier already persisted is skipped, so only newly crossed thresholds are queued.
+		if (!PersistManager.IsTrophyAchieved (1) && totalDistance >= GameParams.TROPHY_DIST_1) {
+			trophiesAchieved.AddFirst (1);
+		}
+		if (!PersistManager.IsTrophyAchieved (2) && totalDistance >= GameParams.TROPHY_DIST_2) {
+			trophiesAchieved.AddFirst (2);
+		}
+		if (!PersistManager.IsTrophyAchieved (3) && totalDistance >= GameParams.TROPHY_DIST_3) {
+			trophiesAchieved.AddFirst (3);
+		}
+		
+		// The run's value is added to the stored total after the tier checks, so the next run
+		// starts from the new sum.
+		PersistManager.AppendTrophyTotalValue (playerDistance, Trophy.TrophyType.DIST);
+	}
+	
+	private void CheckTotalCoinsAchieved () {
+		
+		float playerDistance = GameState.COINS_COLLECTED;
+		float totalDistance = GameParams.TROPHY_TOTAL_COINS + playerDistance;		
+		
+		if (!PersistManager.IsTrophyAchieved (4) && totalDistance >= GameParams.TROPHY_COINS_1) {
+			trophiesAchieved.AddFirst (4);
+		}
+		if (!PersistManager.IsTrophyAchieved (5) && totalDistance >= GameParams.TROPHY_COINS_2) {
+			trophiesAchieved.AddFirst (5);
+		}
+		if (!PersistManager.IsTrophyAchieved (6) && totalDistance >= GameParams.TROPHY_COINS_3) {
+			trophiesAchieved.AddFirst (6);
+		}
+		
+		PersistManager.AppendTrophyTotalValue (playerDistance, Trophy.TrophyType.COINS);
+	}
+	
+	private void CheckTotalOpositeDistanceAchieved () { 
+		float playerDistance = GameState.CURRENT_OPOSITE_DISTANCE;
+		float totalDistance = GameParams.TROPHY_TOTAL_OPO + playerDistance;       		
+		
+		if (!PersistManager.IsTrophyAchieved (7) && totalDistance >= GameParams.TROPHY_OPO_1) {
+			trophiesAchieved.AddFirst (7);
+		}
+		if (!PersistManager.IsTrophyAchieved (8) && totalDistance >= GameParams.TROPHY_OPO_2) {
+			trophiesAchieved.AddFirst (8);
+		}
+		if (!PersistManager.IsTrophyAchieved (9) && totalDistance >= GameParams.TROPHY_OPO_3) {
+			trophiesAchieved.AddFirst (9);
+		}
+		
+		PersistManager.AppendTrophyTotalValue (playerDistance, Trophy.TrophyType.OPO);
+	}
+	
+	private void CheckTotalKillAchieved () { 
+		float playerDistance = GameState.MAFIA_CAR_KILLED;
+		float totalDistance = GameParams.TROPHY_TOTAL_KILL + playerDistance;       		
+		
+		if (!PersistManager.IsTrophyAchieved (10) && totalDistance >= GameParams.TROPHY_KILL_1) {
+			trophiesAchieved.AddFirst (10);
+		}
+		if (!PersistManager.IsTrophyAchieved (11) && totalDistance >= GameParams.TROPHY_KILL_2) {
+			trophiesAchieved.AddFirst (11);
+		}
+		if (!PersistManager.IsTrophyAchieved (12) && totalDistance >= GameParams.TROPHY_KILL_3) {
+			trophiesAchieved.AddFirst (12);
+		}
+		
+		PersistManager.AppendTrophyTotalValue (playerDistance, Trophy.TrophyType.KILL);
+	}
+	
+	private void CheckTotalMaxSpeedAchieved () { 	
+		
+		// Speed is compared in speedometer units and rounded up. For example, 301.2 becomes 302,
+		// so a fraction just below a threshold still reaches it.
+		float playerSpeed = Mathf.Ceil ( GameState.CURRENT_HERO_MAX_SPEED * SpeedometerController.SPEED_CONVERTION_RATIO );
+		
+		Debug.Log ("[CheckTotalMaxSpeedAchieved] GameState.CURRENT_HERO_MAX_SPEED -> " + GameState.CURRENT_HERO_MAX_SPEED );
+		Debug.Log ("[CheckTotalMaxSpeedAchieved] maxSpeed -> " + playerSpeed );
+
+		if (!PersistManager.IsTrophyAchieved (13) && playerSpeed >= GameParams.TROPHY_MAX_SPEED_1) {
+			trophiesAchieved.AddFirst (13);
+		}
+		if (!PersistManager.IsTrophyAchieved (14) && playerSpeed >= GameParams.TROPHY_MAX_SPEED_2) {
+			trophiesAchieved.AddFirst (14);
+		}
+		if (!PersistManager.IsTrophyAchieved (15) && playerSpeed >= GameParams.TROPHY_MAX_SPEED_3) {
+			trophiesAchieved.AddFirst (15);
+		}
+		
+		// The max speed is appended like a running total, even though it is compared without the
+		// stored total.
+		PersistManager.AppendTrophyTotalValue (playerSpeed, Trophy.TrophyType.ACCEL);
+	}
+	
+	private void CheckTotalGogglesAchieved () { 
+		
+		// This adds at most 1 per run: it depends only on whether goggles were active at check
+		// time.
+		float playerValue = GameState.GOGGLES_ACTIVE ? 1 : 0; 
+		float totalValue = GameParams.TROPHY_TOTAL_GOGGLES + playerValue;       
+		
+		if (!PersistManager.IsTrophyAchieved (16) && totalValue >= GameParams.TROPHY_GOGGLES_1) {
+			trophiesAchieved.AddFirst (16);
+		}
+		if (!PersistManager.IsTrophyAchieved (17) && totalValue >= GameParams.TROPHY_GOGGLES_2) {
+			trophiesAchieved.AddFirst (17);
+		}
+		if (!PersistManager.IsTrophyAchieved (18) && totalValue >= GameParams.TROPHY_GOGGLES_3) {
+			trophiesAchieved.AddFirst (18);
+		}
+
+		PersistManager.AppendTrophyTotalValue (playerValue, Trophy.TrophyType.GOGGLES);
+	}
+	
+	private void CheckTotalDiamondsAchieved () { 
+		float playerDistance = GameState.DIAMONDS_COLLECTED;
+		float totalDistance = GameParams.TROPHY_TOTAL_DIAMONDS + playerDistance;       		
+		
+		if (!PersistManager.IsTrophyAchieved (19) && totalDistance >= GameParams.TROPHY_DIAMONDS_1) {
+			trophiesAchieved.AddFirst (19);
+		}
+		if (!PersistManager.IsTrophyAchieved (20) && totalDistance >= GameParams.TROPHY_DIAMONDS_2) {
+			trophiesAchieved.AddFirst (20);
+		}
+		if (!PersistManager.IsTrophyAchieved (21) && totalDistance >= GameParams.TROPHY_DIAMONDS_3) {
+			trophiesAchieved.AddFirst (21);
+		}
+		
+		PersistManager.AppendTrophyTotalValue (playerDistance, Trophy.TrophyType.DIAMONDS);
+	}
+
+	public bool Next () {
+		return trophiesAchieved.Count > 0;
+	}
+
+	/// <summary>
+	/// Ids are added to the front and taken from the back, so trophies come out in the order they
+	/// were found: distance tiers 1→3 first, diamonds last. The caller must check Next first,
+	/// because Last is null when the list is empty.
+	/// </summary>
+	public int GetNextTrophyToShow () {
+		int next = trophiesAchieved.Last.Value;
+		trophiesAchieved.RemoveLast ();
+
+		return next;
+	}
+
+	/// <summary>
+	/// Each check appends to persisted totals, so calling this twice for one run counts the run
+	/// twice.
+	/// </summary>
+	public void CheckTrophiesAchieved () {
+		CheckTotalDistanceAchieved ();
+		CheckTotalCoinsAchieved ( );
+		CheckTotalOpositeDistanceAchieved ( );
+		
+		CheckTotalKillAchieved ( );
+		CheckTotalMaxSpeedAchieved ( );
+		CheckTotalGogglesAchieved ( );
+		
+		CheckTotalDiamondsAchieved ( );
+	}
+	
+}

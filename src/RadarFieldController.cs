@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Fires heroBusted when the hero enters the radar trigger, unless the hero is immortal; with no
+/// subscriber nothing happens.
+/// </summary>
+public class RadarFieldController : MonoBehaviour {
+    public delegate void HeroBusted();
+    public HeroBusted heroBusted;
+
+    void OnTriggerEnter(Collider other) {
+        var tag = other.gameObject.tag;
+
+        if (tag == "hero") {
+            if (!GameState.HERO_IMMORTAL && heroBusted != null) {
+                heroBusted();
+            }
+        }
+    }
+}
