@@ -47,7 +47,7 @@ public class AudioController : MonoBehaviour {
 	/// </summary>
 	public void SetSound() {
 		
-		if(MainMenuController.SCREEN != MainMenuController.MenuScreens.MAIN) {
+		if(MainMenuController.SCREEN != MainMenuController.MenuScreen.MAIN_MENU) {
 			return;
 		}
 		
@@ -69,7 +69,7 @@ public class AudioController : MonoBehaviour {
 	/// </summary>
 	public void SetMusic() {
 		
-		if(MainMenuController.SCREEN != MainMenuController.MenuScreens.MAIN) {
+		if(MainMenuController.SCREEN != MainMenuController.MenuScreen.MAIN_MENU) {
 			return;
 		}
 		

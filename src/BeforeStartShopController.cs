@@ -121,7 +121,7 @@ public class BeforeStartShopController : MonoBehaviour {
 
 		// This compares the GAMEPLAY value with the CORE enum value through int casts. Any other
 		// value takes the else branch, which uses the every-5th free rule.
-		if ((int) GameState.GAMEPLAY == (int) GameState.GameType.CORE) {
+		if ((int) GameState.GAMEPLAY == (int) GameState.Gameplay.LEVELS) {
 			// Goggles tutorial: only goggles is shown, marked free, with no currency meter and no
 			// exit. Magnet becomes visible once goggles is taken.
 			if (GameState.CURRENT_LEVEL_NUM == 1 && !PlayerFlowManager.IsFlowTutorialDone(PlayerFlowManager.FlowTutorialStep.GOGGLES)) {

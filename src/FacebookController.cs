@@ -18,7 +18,7 @@ public class FacebookController : MonoBehaviour {
 	}
 	public void LikeUs () {
 		// Ignores taps unless the main menu screen is showing.
-		if (MainMenuController.SCREEN != MainMenuController.Screen.MAIN_SCREEN) {
+		if (MainMenuController.SCREEN != MainMenuController.MenuScreen.MAIN_MENU) {
 			return;
 		}
 		Application.OpenURL (FAN_PAGE);

@@ -8,7 +8,7 @@ public enum Orient { PORTRAIT, LANDSCAPE };
 /// <summary>
 /// The generic PubType datatype Enumerate
 /// </summary>
-public enum PubType { QUATANEX_ANDROID, GARVIVIO_ANDROID, GARVIVIO_PREMIUM_ANDROID, GARVIVIO_IOS };
+public enum PubType { QUATANEX_ANDROID, GARVIVIO_ANDROID, GARVIVIO_PREMIUM_ANDROID, GARVIVIO_IOS, ADFLY };
 
 /// <summary>
 /// The generic Res datatype Enumerate

@@ -29,6 +29,10 @@ public class GameState {
 		MOUNTAIN
 	}
 
+	public enum MainLanes {
+		LANE_NUM_4 = 4
+	}
+
 	public enum GameResult {
 		NO_RESULT,
 		FAIL_DESTROY,

@@ -287,7 +287,7 @@ public class HeroController : AbstractItemController
 
         GameState.HERO_LANE_POS = _currentLanePos;
 
-        if (GameState.CURRENT_STATE == GameState.State.GAME_STATE_PLAY && GameController.SCREEN == GameScreen.Main)
+        if (GameState.CURRENT_STATE == GameState.State.GAME_STATE_PLAY && GameController.SCREEN == GameController.GameScreen.GAME)
         {
             // The sound plays only for the first queued move, so rapid taps don't stack
             // lane-change sounds.
@@ -359,7 +359,7 @@ public class HeroController : AbstractItemController
         
         GameState.HERO_LANE_POS = _currentLanePos;
 
-        if (GameState.CURRENT_STATE == GameState.State.GAME_STATE_PLAY && GameController.SCREEN == GameScreen.Main)
+        if (GameState.CURRENT_STATE == GameState.State.GAME_STATE_PLAY && GameController.SCREEN == GameController.GameScreen.GAME)
         {
             if (moves.Count < 2)
             {
@@ -583,7 +583,7 @@ public class HeroController : AbstractItemController
                     GameState.HERO_SPEED_Y += GameState.HERO_SPEED_Y_INCREMENT;
                 }
 
-                if (GameState.GAMEPLAY == GameplayType.Car)
+                if (GameState.GAMEPLAY == GameState.Gameplay.LEVELS)
                 {
                     if (GameState.HERO_SPEED_Y > _maxSpeedTreshold)
                     {

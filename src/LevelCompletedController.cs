@@ -147,12 +147,12 @@ public class LevelCompletedController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Always returns 1 to 3. Coin levels reward more coins, other levels a shorter distance.
+	/// Always returns 1 to 3. Distance levels rate by the coins collected, other levels by a shorter distance.
 	/// </summary>
 	int CalculateStars() {
 		int stars = 3;
 
-		if (level.LevelTypeValue == Level.LevelType.COINS_COLLECTING) 
+		if (level.LevelTypeValue == LevelType.DISTANCE) 
 		{
 			if (GameState.COINS_COLLECTED >= level.CriteriumMaxCoins)
 				stars = 3;

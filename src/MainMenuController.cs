@@ -439,7 +439,7 @@ public class MainMenuController: MonoBehaviour {
 		}
 		Debug.Log("GoToMoreGames invoked.");
 		// Only the ADFLY publisher type opens anything; for other types the tap is just logged.
-		if(GameParams.PUB_TYPE == GameParams.PubType.ADFLY) {
+		if(GameParams.PUB_TYPE == PubType.ADFLY) {
 			Adunion4Unity.Instance.linkTo("moregame");
 		}
 	}

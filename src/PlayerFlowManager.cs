@@ -10,6 +10,14 @@ public class PlayerFlowManager
 	/// </summary>
 	public static bool ARMOR_TUTORIAL_DONE = true;
 
+	public class FLOW_TUTORIAL {
+		public const int OVERALL_0 = 0, OVERALL_1 = 1, OVERALL_2 = 2, OVERALL_3 = 3, OVERALL_4 = 4;
+	}
+
+	public class FlowTutorialStep {
+		public const int GOGGLES = FLOW_TUTORIAL.OVERALL_3, PROMO_POWERUP = FLOW_TUTORIAL.OVERALL_4;
+	}
+
 	public static void Init () {
 		ARMOR_TUTORIAL_DONE = PersistManager.IsArmorTutorialDone ();
 	}

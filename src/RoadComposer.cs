@@ -62,7 +62,7 @@ public class RoadComposer : MonoBehaviour {
 	
 	public static void SetCurrentRoad() {
 		// Story mode: levels 0 to 9 use mountain, 10 to 19 city, and 20 and up beach.
-		if(GameState.GAMEPLAY == GameState.Gameplay.STORY) {
+		if(GameState.GAMEPLAY == GameState.Gameplay.LEVELS) {
 			
 			if(GameState.CURRENT_LEVEL_NUM < 10) {
 				GameState.CURRENT_ROUTE = GameState.Road.MOUNTAIN;	

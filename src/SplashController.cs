@@ -125,6 +125,7 @@ public class SplashController: MonoBehaviour {
 
 		Debug.Log("Params.TOUCHABLE -> " + GameParams.TOUCHABLE);
 		
+		GameParams.SetPubParams();
 		if(GameParams.BANNER_ENABLED) {
 			Instantiate(bannerManagerPrefab);
 		}

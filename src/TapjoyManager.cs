@@ -247,10 +247,11 @@ public class TapjoyManager : MonoBehaviour
             {
                 if (menuController != null)
                 {
-                    // Only gameplay resets Time.timeScale here; in the menu the scale stays 0
-                    // unless OfferWallDismissed changes it.
                     menuController.OfferWallDismissed();
                 }
+                // The menu gets time back with the default fixed step, as gameplay does.
+                Time.timeScale = 1;
+                Time.fixedDeltaTime = GameParams.DEFAULT_FIXED_TIMESTAMP;
             }
             else if (gameLocation == "gameplay")
             {
