@@ -84,7 +84,7 @@ namespace Holoville.HOTween {
 		}
 
 		static HOTween Driver() {
-			if(driver == null) {
+			if(driver == null || !EngineHost.scene.Contains(driver.gameObject)) {
 				GameObject go = new GameObject("HOTween");
 				DontDestroyOnLoad(go);
 				driver = go.AddComponent<HOTween>();

@@ -51,7 +51,7 @@ public class iTween : MonoBehaviour {
 	}
 
 	static List<iTween> Live() {
-		tweens.RemoveAll(t => t == null);
+		tweens.RemoveAll(t => t == null || !EngineHost.scene.Contains(t.gameObject));
 		return new List<iTween>(tweens);
 	}
 
@@ -98,7 +98,7 @@ public class iTween : MonoBehaviour {
 	}
 
 	void Start() {
-		if(args == null) return;
+		if(args == null) { isRunning = false; Destroy(this); return; } // a copy made by Instantiate: dropped
 		if(delay > 0) StartCoroutine(AfterDelay()); else TweenStart();
 	}
 

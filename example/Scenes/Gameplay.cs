@@ -6,7 +6,7 @@ public static partial class Scenes {
 
 	static void Gameplay() {
 		gpK = HD ? 1f : 0.63f;
-		float w = Screen.width, h = Screen.height, k = gpK;
+		float w = GScreen.width, h = GScreen.height, k = gpK;
 		GameObject camera = MainCamera();
 		GameObject upperLeft = Obj("anchor_upper_left", camera, 0, h), upperRight = Obj("anchor_upper_right", camera, w, h);
 		GameObject middleRight = Obj("anchor_middle_right", camera, w, h / 2), center = Obj("anchor_middle_center", camera, w / 2, h / 2);
@@ -94,7 +94,7 @@ public static partial class Scenes {
 	}
 
 	static GameObject GpRoad(string name) {
-		GameObject road = Sprite(name, null, Screen.width, HD ? 704 : 422);
+		GameObject road = Sprite(name, null, GScreen.width, HD ? 704 : 422);
 		road.AddComponent<RoadPart>();
 		return Prefab(road);
 	}
@@ -205,8 +205,8 @@ public static partial class Scenes {
 
 	static GameObject GpBridge(string name) {
 		GameObject bridge = Obj(name);
-		GameObject pivot = Obj("pivot_point", bridge, Screen.width / 2f);
-		Sprite("bridge", pivot, 140 * gpK, Screen.width * 1.4f);
+		GameObject pivot = Obj("pivot_point", bridge, GScreen.width / 2f);
+		Sprite("bridge", pivot, 140 * gpK, GScreen.width * 1.4f);
 		Sprite("bridge_car", pivot, 40 * gpK, 80 * gpK).AddComponent<BridgeCarController>().SpeedFactor = 1;
 		bridge.AddComponent<BridgeController>();
 		return Prefab(bridge);

@@ -4,19 +4,19 @@ public static partial class Scenes {
 
 	// The menu camera pans between the trophies (left), the main menu (0) and the garage (right).
 	static void MainMenu() {
-		float width = HD ? 600 : 480;
+		float width = HD ? 600 : 480, height = HD ? 1024 : 854;
 		GameObject camera = MainCamera();
 		MainMenuController menu = camera.AddComponent<MainMenuController>();
 		Obj("main_anchor_middle_center", camera);
-		Sprite("main_bg", camera, width, HD ? 1024 : 854);
+		Sprite("main_bg", camera, width, height);
 		Text("trash_currency_value", Obj("currency_meter", camera));
 		Obj(GameParams.TAPJOY_MANAGER_NAME).AddComponent<TapjoyManager>().gameLocation = "menu";
 
 		GameObject screens = Obj(GameParams.MENU_CAMERA_NAME);
-		Sprite("fader", screens, width, 1024).AddComponent<FaderController>();
+		Sprite("fader", screens, width, height).AddComponent<FaderController>();
 		Button(GameParams.MENU_RACE_BUTTON_NAME, screens, camera, "Race").AddComponent<ButtonEffectController>();
 		Obj("endless_padlock", Button("endless_button", screens, camera, "EndlessRace"));
-		With<TrophyCounterController>(Obj("trophy_counter", Button("trophies_button", screens, camera, "GoToTrophies")), "trophy_counter_num");
+		Counter<TrophyCounterController>(Obj("trophy_counter", Button("trophies_button", screens, camera, "GoToTrophies")), "trophy_counter_num");
 		Button("garage_button", screens, camera, "GoToCars");
 		Button("free_coins_button", screens, camera, "GoToFreeCoins");
 		Button("more_games_button", screens, camera, "GoToMoreGames");
@@ -41,7 +41,7 @@ public static partial class Scenes {
 		Text("car_name", garage);
 		Text("car_prize", garage);
 		foreach(string name in new[] { "car_prize_label", "car_locked", "car_available", "discount_badge" }) Obj(name, garage);
-		With<CarsCounterController>(Obj("cars_counter", garage), "cars_counter_num");
+		Counter<CarsCounterController>(Obj("cars_counter", garage), "cars_counter_num");
 		Button("garage_back_button", garage, camera, "GoToMenu");
 
 		GameObject trophies = Obj("trophies", screens, -width);
@@ -76,10 +76,10 @@ public static partial class Scenes {
 		menu.exitPopupPrefab = Prefab(exit);
 	}
 
-	/// <summary>Adds T to `o` and a text child named `text` (the counters' number).</summary>
-	static void With<T>(GameObject o, string text) where T : Component, new() {
+	/// <summary>A counter badge: its controller and the text child with the number.</summary>
+	static void Counter<T>(GameObject o, string number) where T : Component, new() {
 		o.AddComponent<T>();
-		Text(text, o);
+		Text(number, o);
 	}
 
 	static GameObject Points(GameObject o, string prefix) {
