@@ -1,6 +1,6 @@
 // Stand-in for the Tapjoy SDK's Unity plugin (TapjoyPlugin), not the SDK: nothing is paid. Each request is
 // printed ("[Tapjoy] ShowOffers") and answered at once through the plugin's events: a connect succeeds, the
-// balance is 0, the offer wall opens and closes (viewOpened, then viewClosed). No points are ever earned.
+// balance is 0, the offer wall opens and the player closes it at the next frame (viewOpened, then viewClosed). No points are ever earned.
 // Compiled into src/Game.csproj (not Stubs.csproj): it uses the game's TapjoyViewType.
 using System;
 using System.Collections.Generic;
@@ -35,7 +35,15 @@ public static class TapjoyPlugin {
 	public static void ShowOffers() {
 		EngineHost.Log("[Tapjoy] ShowOffers");
 		if(viewOpened != null) viewOpened(TapjoyViewType.OFFERWALL);
-		if(viewClosed != null) viewClosed(TapjoyViewType.OFFERWALL);
+		new GameObject("tapjoy_offer_wall").AddComponent<OfferWallView>();
+	}
+
+	// The offer wall's view: the player closes it at the next frame.
+	class OfferWallView : MonoBehaviour {
+		void Update() {
+			Destroy(gameObject);
+			if(viewClosed != null) viewClosed(TapjoyViewType.OFFERWALL);
+		}
 	}
 
 	public static void ShowDefaultEarnedCurrencyAlert() {

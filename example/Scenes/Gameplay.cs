@@ -62,6 +62,7 @@ public static partial class Scenes {
 		game.carOfferPrefab = Prefab(GpPopup<CarOfferController>("car_offer", "Show"));
 		game.endlessUnlockedPrefab = Prefab(GpPopup<EndlessUnlockedController>("endless_unlocked"));
 		game.loadingTextPrefab = LoadingTextPrefab();
+		LosingPrefabs(manager);
 		// The pause, revive, level failed, endless failed and in-game store popups come with the
 		// race's end screens; the tutorial prefabs with the tutorials.
 	}
