@@ -39,12 +39,12 @@ public static partial class Scenes {
 		GameObject manager = Obj(GameParams.GAME_CONTROLLER_NAME);
 		pause.GetComponent<tk2dButton>().targetObject = manager;
 		GameController game = manager.AddComponent<GameController>();
-		GpSpawns(manager.AddComponent<SpawnController>(), star);
+		GpSpawns(manager.AddComponent<SpawnController>());
 		RoadComposer road = manager.AddComponent<RoadComposer>();
 		road.mountainRoadPrefab = GpRoad("mountain_road");
 		road.cityRoadPrefab = GpRoad("city_road");
 		road.beachRoadPrefab = GpRoad("beach_road");
-		StoreItemController store = manager.AddComponent<StoreItemController>();
+		manager.AddComponent<StoreItemController>();
 		manager.AddComponent<GameTrophyController>();
 		manager.AddComponent<TouchController>();
 		Obj(GameParams.TAPJOY_MANAGER_NAME).AddComponent<TapjoyManager>().gameLocation = "gameplay";
@@ -63,8 +63,7 @@ public static partial class Scenes {
 		game.endlessUnlockedPrefab = Prefab(GpPopup<EndlessUnlockedController>("endless_unlocked"));
 		game.loadingTextPrefab = LoadingTextPrefab();
 		LosingPrefabs(manager);
-		// The pause, revive, level failed, endless failed and in-game store popups come with the
-		// race's end screens; the tutorial prefabs with the tutorials.
+		GpExtras(game, star, flyingCoin);
 	}
 
 	static GameObject GpAt(GameObject o, float x, float y) {
@@ -82,8 +81,8 @@ public static partial class Scenes {
 	}
 
 	/// <summary>A sprite with a trigger box of its size and a tag.</summary>
-	static GameObject GpBody(string name, string tag, float width, float height, GameObject parent = null) {
-		GameObject o = Sprite(name, parent, width * gpK, height * gpK);
+	static GameObject GpBody(string name, string tag, float width, float height) {
+		GameObject o = Sprite(name, null, width * gpK, height * gpK);
 		o.tag = tag;
 		o.AddComponent<BoxCollider>().size = new Vector3(width * gpK, height * gpK, 10);
 		return o;
@@ -100,7 +99,7 @@ public static partial class Scenes {
 		return Prefab(road);
 	}
 
-	static void GpSpawns(SpawnController spawn, GameObject star) {
+	static void GpSpawns(SpawnController spawn) {
 		float k = gpK;
 		GameObject explosion = GpAnimated(Sprite("explosion", null, 60 * k, 60 * k));
 		explosion.AddComponent<SingleExplosionController>();
@@ -138,7 +137,7 @@ public static partial class Scenes {
 		radar.tag = "radar_field";
 		radar.AddComponent<BoxCollider>().size = new Vector3(160 * k, 240 * k, 10);
 		radar.AddComponent<RadarFieldController>();
-		Sprite("radar_wave", police, 160 * k, 160 * k);
+		Text("radar_wave", police, "RADAR");
 		GameObject lights = Obj("police_lights", police);
 		Sprite("blue", lights, 12 * k, 8 * k);
 		Sprite("red", lights, 12 * k, 8 * k);
