@@ -68,13 +68,6 @@ public class LosingTests {
 	}
 
 	[Fact]
-	public void ThePoliceRadarBustsTheHeroWithNoRevive() {
-		GameRun run = Racer().Play(RACE + "tap exit_button; wait 14.7; " + LEFT + "wait 20; screen");
-		Assert.Equal("BUSTED", run.Text("level_failed(Clone)/busted"));
-		Assert.DoesNotContain("REVIVE_MENU", run.Output);
-	}
-
-	[Fact]
 	public void PauseStopsTheRaceResumeGoesOnAndMenuLeavesForTheMapWithTimeRunning() {
 		GameRun run = Racer().Play(RACE + "tap exit_button; wait 3; tap pause_button; screen; wait 2; screen; tap resume_button; wait 1; screen; "
 			+ "key escape; tap menu_button; wait 2; tap city_level_2/selected; wait 3; screen");

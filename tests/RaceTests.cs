@@ -104,9 +104,11 @@ public class RaceTests {
 	[Fact]
 	public void APoliceRadarBustsTheHeroUnlessTheAntiRadarWasBought() {
 		// Level 18: a police car comes down the lane next to the hero's.
-		GameRun busted = Player(18).Play(Start(18) + "wait 0.5; tap exit_button; wait 13; screen; wait 3; screen");
+		GameRun busted = Player(18).Play(Start(18) + "wait 0.5; tap exit_button; wait 13; screen; wait 6; screen");
 		Assert.Contains("police_car(Clone)/radar_wave: RADAR", From(busted, 1));
 		Assert.Contains("CURRENT_STATE -> GAME_STATE_BUSTED", From(busted, 1));
+		Assert.Equal("BUSTED", busted.Text("level_failed(Clone)/busted"));
+		Assert.DoesNotContain("REVIVE_MENU", busted.Output);
 		GameRun free = Player(18).Play(Start(18) + "wait 0.5; tap anti_radar_booster; tap exit_button; wait 13; screen; wait 3; screen");
 		Assert.DoesNotContain("radar_wave", free.Output);
 		Assert.DoesNotContain("BUSTED", free.Output);
