@@ -35,6 +35,7 @@ public class GameRun {
 			process.WaitForExit();
 		}
 		PlayerPrefs.FilePath = PrefsFile;
+		Assert.DoesNotContain("[Exception]", Output);
 		return this;
 	}
 
