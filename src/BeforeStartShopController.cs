@@ -119,7 +119,7 @@ public class BeforeStartShopController : MonoBehaviour {
         iTween.MoveTo(gameObject, iTween.Hash("x", 0, "time", 0.7f, "easetype", iTween.EaseType.easeOutQuint, "islocal", true, "oncomplete", "MenuOnScreen", "space", Space.Self));
 		
 
-		// This compares the GAMEPLAY value with the CORE enum value through int casts. Any other
+		// This compares the GAMEPLAY value with the LEVELS enum value through int casts. Any other
 		// value takes the else branch, which uses the every-5th free rule.
 		if ((int) GameState.GAMEPLAY == (int) GameState.Gameplay.LEVELS) {
 			// Goggles tutorial: only goggles is shown, marked free, with no currency meter and no
