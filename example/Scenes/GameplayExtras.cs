@@ -24,20 +24,10 @@ public static partial class Scenes {
 		powerups.AddComponent<PowerupsTutorialController>();
 		game.powerupsTutorialPrefab = Prefab(powerups);
 
-		GameObject failed = Obj("endless_failed");
-		Text("wrecked", failed, "WRECKED");
-		Text("busted", failed, "BUSTED");
-		GameObject coins = Obj("coins", failed, -150 * k);
-		Sprite("coins_icon", coins, 40 * k, 40 * k);
-		Text("coins_value", coins);
-		Text("diamonds_value", Obj("diamonds", failed));
+		GameObject failed = FailedScreen("endless_failed", 0);
 		GameObject distance = Obj("distance", failed, 0, -100 * k);
 		Text("distance_value", distance);
 		Text("best_distance_badge", distance, "NEW BEST");
-		GameObject buttons = Obj("buttons", failed);
-		Button("restart_button", buttons, failed, "Restart");
-		Button("menu_button", buttons, failed, "GoToMenu");
-		Button("get_coins_button", buttons, failed, "GetCoins");
 		EndlessFailedController result = failed.AddComponent<EndlessFailedController>();
 		result.fanfareStarPrefab = star;
 		result.coinPrefab = flyingCoin;

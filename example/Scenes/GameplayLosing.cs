@@ -23,17 +23,7 @@ public static partial class Scenes {
 		revive.AddComponent<ReviveController>().currencyMeterPrefab = GpCurrencyMeter();
 		game.revivePrefab = Prefab(revive);
 
-		GameObject failed = Obj("level_failed");
-		Text("wrecked", failed, "WRECKED");
-		Text("busted", failed, "BUSTED");
-		GameObject coins = Obj("coins", failed, -150 * k);
-		Sprite("coins_icon", coins, 40 * k, 40 * k);
-		Text("coins_value", coins);
-		Text("diamonds_value", Obj("diamonds", failed, 150 * k));
-		GameObject buttons = Obj("buttons", failed);
-		Button("restart_button", buttons, failed, "Restart");
-		Button("menu_button", buttons, failed, "GoToMenu");
-		Button("get_coins_button", buttons, failed, "GetCoins");
+		GameObject failed = FailedScreen("level_failed", 150 * k);
 		LevelFailedController failedController = failed.AddComponent<LevelFailedController>();
 		failedController.fanfareStarPrefab = done.fanfareStarPrefab;
 		failedController.coinPrefab = done.coinPrefab;
@@ -46,5 +36,21 @@ public static partial class Scenes {
 		Button("menu_button", pause, pause, "GoToMenu");
 		pause.AddComponent<PauseMenuController>();
 		game.gamePausedPrefab = Prefab(pause);
+	}
+
+	/// <summary>The result of a lost race: wrecked or busted, the run's coins and diamonds, restart, menu and get coins.</summary>
+	static GameObject FailedScreen(string name, float diamondsX) {
+		GameObject failed = Obj(name);
+		Text("wrecked", failed, "WRECKED");
+		Text("busted", failed, "BUSTED");
+		GameObject coins = Obj("coins", failed, -150 * gpK);
+		Sprite("coins_icon", coins, 40 * gpK, 40 * gpK);
+		Text("coins_value", coins);
+		Text("diamonds_value", Obj("diamonds", failed, diamondsX));
+		GameObject buttons = Obj("buttons", failed);
+		Button("restart_button", buttons, failed, "Restart");
+		Button("menu_button", buttons, failed, "GoToMenu");
+		Button("get_coins_button", buttons, failed, "GetCoins");
+		return failed;
 	}
 }
