@@ -1,7 +1,7 @@
 // Stand-in for HOTween (Holoville's tween engine for Unity), not the library: HOTween.To tweens the named
 // properties or fields of the target (Color or float) to the values given, over the duration in scaled
-// seconds, with the easing given. As in the real one, the tweens are driven by a HOTween component on a
-// "HOTween" object kept across scene loads; a tween whose target is destroyed is dropped.
+// seconds, with the easing given. The tweens are driven by a HOTween component on a "HOTween" object
+// kept across scene loads; a tween whose target is destroyed is dropped.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
