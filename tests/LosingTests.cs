@@ -29,9 +29,10 @@ public class LosingTests {
 
 	[Fact]
 	public void PastDistance2000AtArmour1TheQuickFixOfferTakes200CoinsAndFillsTheArmour() {
-		// Anti-radar keeps the police away; the right turn at distance 2003 scrapes a car (armour 2 -> 1).
-		GameRun run = Racer().Play(RACE + "tap anti_radar_booster; tap exit_button; wait 14.7; " + LEFT + "wait 1.2; " + LEFT + LEFT
-			+ "wait 24.9; " + RIGHT + "wait 0.1; screen; tap buy_button; wait 3");
+		// Anti-radar keeps the police away; the right turn at distance 2003 scrapes a car (armour 2 -> 1). Before it
+		// the hero waits in lane 7 until the cars beside lane 5 have gone by (its wobble on reaching lane 5 would graze them).
+		GameRun run = Racer().Play(RACE + "tap anti_radar_booster; tap exit_button; wait 14.7; " + LEFT + "wait 14.1; " + LEFT + LEFT
+			+ "wait 12; " + RIGHT + "wait 0.1; screen; tap buy_button; wait 3");
 		Assert.Equal("200", run.Text("ingame_store(Clone)/buy_button/price"));
 		Assert.Equal(800, run.SavedInt(GameParams.GLOBAL_COINS_NAME));
 		// The next car takes one of two pips again.

@@ -124,9 +124,12 @@ public class RaceTests {
 
 	[Fact]
 	public void RobbingTwoBankCarsFinishesLevel3WithStarsCoinsAndTheNextLevel() {
-		// Bank cars come down lane 13, then lane 11.
-		GameRun run = Player(3).Play(Race(3) + "wait 5.75; touch 650 200; wait 1.3; release 650 200; wait 2.5; touch 100 200; wait 0.4; release 100 200; "
-			+ "wait 15; screen; tap next_button; wait 2; screen");
+		// Bank cars come down lane 13, then lane 11. The hero lets the first one down lane 13 go by and robs the
+		// next one there, then weaves through the traffic (lanes 11, 9, 6 and 7) to the one down lane 11.
+		string Right(int lanes) => string.Concat(Enumerable.Repeat("touch 650 200; release 650 200; ", lanes));
+		string Left(int lanes) => string.Concat(Enumerable.Repeat("touch 100 200; release 100 200; ", lanes));
+		GameRun run = Player(3).Play(Race(3) + "wait 8.3; " + Right(5) + "wait 2.9; " + Left(2) + "wait 1.8; " + Left(2) + "wait 7.4; " + Left(3)
+			+ "wait 6.6; " + Right(1) + "wait 6.5; " + Right(4) + "wait 15; screen; tap next_button; wait 2; screen");
 		string done = From(run, 1);
 		Assert.Contains("gp_bankcar_meter/bankcar_value: 2 / 2", done);
 		Assert.Contains("level_completed(Clone)/star_3_value: *", done);
