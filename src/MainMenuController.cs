@@ -41,6 +41,7 @@ public class MainMenuController: MonoBehaviour {
 
 	public GameObject getCoinsPrefab;
 	private GameObject getCoins;
+	private MenuScreen getCoinsOpenedFrom;
 
 	public GameObject exitPopupPrefab;
 	private GameObject exitPopup;
@@ -422,6 +423,7 @@ public class MainMenuController: MonoBehaviour {
 		faderController.SetActive();
 		getCoins = Instantiate(getCoinsPrefab) as GameObject;
 		getCoins.transform.parent = anchorMiddleCenter;
+		getCoinsOpenedFrom = SCREEN;
 		SetScreen(MenuScreen.MAIN_MENU_GET_COINS_POPUP);
 	}
 
@@ -429,8 +431,8 @@ public class MainMenuController: MonoBehaviour {
 		currencyMeter.transform.localPosition = new Vector3(currencyMeterPos.x, currencyMeterPos.y, currencyMeterPos.z);
 		BUTTONS_BLOCKED = false;
 		faderController.SetInactive();
-		// Returns to CARS whatever screen the popup was opened from.
-		SetScreen(MenuScreen.CARS);
+		// Returns to the screen the popup was opened from: the main menu or the garage.
+		SetScreen(getCoinsOpenedFrom);
 	}
 
 	public void GoToMoreGames() {

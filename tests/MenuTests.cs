@@ -64,10 +64,12 @@ public class MenuTests {
 
 	[Fact]
 	public void BuyingWithoutEnoughCoinsOpensTheGetCoinsPopup() {
-		GameRun run = Returning(400).Play(MENU + "tap garage_button; tap arrow_right; tap function_button; wait 1; screen");
+		GameRun run = Returning(400).Play(MENU + "tap garage_button; tap arrow_right; tap function_button; wait 1; screen; tap close_button; key escape");
 		Assert.Equal("300", run.Text("get_coins(Clone)/like_button/like_value"));
 		Assert.Equal(400, run.SavedInt(GameParams.GLOBAL_COINS_NAME));
 		Assert.NotEqual(1, run.SavedInt("shop_hero_2"));
+		// Closing it goes back to the garage, whose Escape goes back to the menu.
+		Assert.EndsWith("SCREEN -> CARS\nSCREEN -> MAIN_MENU", After(run, "SCREEN -> MAIN_MENU_GET_COINS_POPUP"));
 	}
 
 	[Fact]
@@ -91,9 +93,11 @@ public class MenuTests {
 
 	[Fact]
 	public void TheMenuGoesOnAfterTheOfferWallCloses() {
-		GameRun run = Returning().Play(MENU + "tap free_coins_button; wait 1; tap offer_wall_button; tap close_button; tap endless_button; wait 4");
+		GameRun run = Returning().Play(MENU + "tap free_coins_button; wait 1; tap offer_wall_button; tap close_button; tap sound_button; tap endless_button; wait 4");
 		string after = After(run, "[Tapjoy] ShowOffers");
 		Assert.Contains("HandleViewClosed", after);
+		// Closed, the popup leaves the main menu's own buttons working.
+		Assert.Equal(0, run.SavedInt(GameParams.SOUND_ENABLED_NAME));
 		// The locked popup leaves by itself only while time runs.
 		Assert.EndsWith("SCREEN -> MAIN_MENU", after);
 	}
