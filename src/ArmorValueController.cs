@@ -31,7 +31,9 @@ public class ArmorValueController : MonoBehaviour {
 	/// </summary>
 	public void Activate() {
 		// The renderer is shown without tweening; the caller of Vanish clears armorActive, so this
-		// is the only place it is set back to true.
+		// is the only place it is set back to true. A vanish still running would hide the pip
+		// again in VanishDone, so it is stopped first.
+		iTween.Stop(this.gameObject);
 		this.gameObject.renderer.enabled = true;
 		armorActive = true;
 	}

@@ -647,6 +647,7 @@ public class HeroController : AbstractItemController
         }
 
         GameState.CURRENT_ARMOR = 0;
+        armorController.UpdateArmor();
         HeroDestroyed();
     }
 

@@ -12,11 +12,13 @@ public class InGameStoreController : MonoBehaviour {
 
 	private StoreType storeType;
 	private ArmorController armorController;
+	private tk2dTextMesh price;
 	private bool onScreen;
 
 	void Awake() {
 		Transform cameraTransform = GameObject.Find(GameParams.MAIN_CAMERA_NAME).transform;
 		armorController = GameUtils.FindChild(cameraTransform.gameObject, "armor").GetComponent<ArmorController>();
+		price = GameUtils.FindChild(gameObject, "price").GetComponent<tk2dTextMesh>();
 	}
 
 	public void SetOutOfScreenPosition() {
@@ -25,6 +27,8 @@ public class InGameStoreController : MonoBehaviour {
 
 	public void SetupStore(StoreType type) {
 		storeType = type;
+		price.text = "" + GameParams.QUICK_FIX_UNIT_PRICE;
+		price.Commit();
 	}
 
 	public void Show() {
@@ -43,12 +47,17 @@ public class InGameStoreController : MonoBehaviour {
 	}
 
 	// BUTTONS
+	/// <summary>
+	/// Buys only while the race is on: a wrecked car is past fixing, and the tap just hides the offer.
+	/// </summary>
 	public void Buy() {
 		if(!onScreen) return;
 
-		if(storeType == StoreType.QUICK_FIX && GameParams.GLOBAL_TRASH_CURRENCY >= GameParams.QUICK_FIX_UNIT_PRICE) {
+		if(storeType == StoreType.QUICK_FIX && GameState.CURRENT_STATE == GameState.State.GAME_STATE_PLAY
+			&& GameParams.GLOBAL_TRASH_CURRENCY >= GameParams.QUICK_FIX_UNIT_PRICE) {
 			PersistManager.AddGlobalTrashCurrency(-GameParams.QUICK_FIX_UNIT_PRICE);
 			armorController.FillupArmor();
+			MusicManager.GetInstance().PlaySound("armor_repair");
 			GA.API.Design.NewEvent(AnalyticsParams.DSGN_LEVEL_PAID_QUICKFIX_POWERUP_USED + GameState.CURRENT_LEVEL_NUM);
 		}
 		Hide();

@@ -172,7 +172,7 @@ public class ExtrasTests {
 	[Fact]
 	public void LevelThreeTeachesBankCarsAndLevelFiveRocketsEachOnce() {
 		GameRun run = Player(3, 100000, null, new[] { 1, 2 });
-		run.Play(MENU + "tap 1_race_button; wait 1; tap race_button; wait 15; screen; wait 3; tap ok_button; wait 5; screen");
+		run.Play(MENU + "tap 1_race_button; wait 1; tap race_button; wait 15; screen; wait 3; tap ok_button; wait 8; screen");
 		Assert.Contains("tutorial_bank(Clone)/text: HIT BANK CARS", Screens(run)[0]);
 		Assert.Contains("start_level_menu(Clone)/level_num_value: 3", Screens(run)[1]);
 		Assert.Equal(1, run.SavedInt(GameParams.TUTORIAL_DONE_PREFIX_NAME + 2));

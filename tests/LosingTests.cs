@@ -10,8 +10,8 @@ public class LosingTests {
 	/// <summary>From the main menu to the race of level 12: map, start menu, the shop before the start.</summary>
 	const string RACE = "wait 4; tap 1_race_button; wait 2; tap city_level_2/selected; wait 7; tap race_button; wait 1; ";
 	const string LEFT = "touch 100 400; release 100 400; ", RIGHT = "touch 600 400; release 600 400; ";
-	/// <summary>With no touch the hero runs into a car at distance 703 and the revive screen is up 18 s after the start.</summary>
-	const string CRASH = "tap exit_button; wait 18; ";
+	/// <summary>With no touch the hero runs into a car at distance 823 and the revive screen is up 18.1 s after the start.</summary>
+	const string CRASH = "tap exit_button; wait 18.5; ";
 
 	static GameRun Racer(int coins = 1000) {
 		return new GameRun().Saved(() => {
@@ -28,15 +28,22 @@ public class LosingTests {
 	}
 
 	[Fact]
-	public void PastDistance2000AtArmour1TheQuickFixOfferTakes200CoinsAndFillsTheArmour() {
-		// Anti-radar keeps the police away; the right turn at distance 2003 scrapes a car (armour 2 -> 1). Before it
-		// the hero waits in lane 7 until the cars beside lane 5 have gone by (its wobble on reaching lane 5 would graze them).
-		GameRun run = Racer().Play(RACE + "tap anti_radar_booster; tap exit_button; wait 14.7; " + LEFT + "wait 14.1; " + LEFT + LEFT
-			+ "wait 12; " + RIGHT + "wait 0.1; screen; tap buy_button; wait 3");
-		Assert.Equal("200", run.Text("ingame_store(Clone)/buy_button/price"));
-		Assert.Equal(800, run.SavedInt(GameParams.GLOBAL_COINS_NAME));
+	public void PastDistance2000AtArmour1TheQuickFixOfferTakes200CoinsAndFillsTheArmourButNotOnceTheCarIsWrecked() {
+		// Anti-radar keeps the police away; the hero waits in lane 7 until the cars beside lane 5 have gone by (its
+		// wobble on reaching lane 5 would graze them), then turns right into lane 6 past distance 2000: at 12.9 s
+		// it scrapes a car going by (armour 2 -> 1), at 12 s it scrapes the car ahead and runs into it at once.
+		const string TO_LANE_5 = "tap anti_radar_booster; tap exit_button; wait 14.7; " + LEFT + "wait 14.6; " + LEFT + LEFT;
+		GameRun run = Racer().Play(RACE + TO_LANE_5 + "wait 12.9; " + RIGHT + "wait 0.1; screen; tap buy_button; wait 3");
+		Assert.Equal("" + GameParams.QUICK_FIX_UNIT_PRICE, run.Text("ingame_store(Clone)/buy_button/price"));
+		Assert.Equal(1000 - GameParams.QUICK_FIX_UNIT_PRICE, run.SavedInt(GameParams.GLOBAL_COINS_NAME));
 		// The next car takes one of two pips again.
 		Assert.Contains("[UpdateArmor] I -> 0 | GameState.CURRENT_ARMOR -> 1", After(run, "[GA] event quickfix_powerup_11"));
+
+		GameRun wrecked = Racer(400).Play(RACE + TO_LANE_5 + "wait 12; " + RIGHT + "wait 0.1; screen; tap buy_button; wait 3; tap revive_button");
+		Assert.Contains("ingame_store(Clone)/buy_button/price", After(wrecked, "GAME_STATE_OVER"));
+		Assert.DoesNotContain("quickfix_powerup", wrecked.Output);
+		Assert.Contains("[GA] event level_revive_11", wrecked.Output);
+		Assert.Equal(0, wrecked.SavedInt(GameParams.GLOBAL_COINS_NAME));
 	}
 
 	[Fact]

@@ -20,11 +20,13 @@ public class MenuTests {
 	}
 
 	[Theory]
-	[InlineData("720x1280", "main_menu_HD")]
-	[InlineData("480x854", "main_menu_ML")]
-	public void TheSplashLoadsTheMainMenuOfTheSchemeShowingTheSavedCoins(string size, string scene) {
+	[InlineData("720x1280", "main_menu_HD", 800)]
+	[InlineData("480x854", "main_menu_ML", 480)]
+	public void TheSplashLoadsTheMainMenuOfTheSchemeShowingTheSavedCoins(string size, string scene, int nativeWidth) {
 		GameRun run = Returning(1234).Play(MENU + "screen", size);
 		Assert.Equal(scene, run.Scene());
+		// The scheme's native width holds the whole road (its last lane is centred at 740 on HD).
+		Assert.Contains("NATIVE_RESOLUTION_X -> " + nativeWidth, run.Output);
 		Assert.Equal("1234", run.Text("currency_meter/trash_currency_value"));
 	}
 

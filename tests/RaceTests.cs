@@ -83,7 +83,8 @@ public class RaceTests {
 
 	[Fact]
 	public void TrafficFirstCostsArmourThenACrashIntoTheInnerColliderDestroysTheHero() {
-		GameRun run = Player(1).Play(Start(1) + "wait 18.5; screen");
+		// The hero turns into lane 9 ahead of a slower car, and runs into its back.
+		GameRun run = Player(1).Play(Start(1) + "wait 11.3; touch 650 200; release 650 200; wait 5; screen");
 		string race = From(run, 0);
 		int hit = race.IndexOf("[UpdateArmor] I -> 1 | GameState.CURRENT_ARMOR -> 1"), crash = race.IndexOf("[HeroColliderController] COLLIDES WITH ->car<-");
 		Assert.True(hit > 0 && crash > hit);
@@ -94,7 +95,7 @@ public class RaceTests {
 	[Fact]
 	public void AMagnetPullsDiamondsAndCoinsFromOtherLanesOntoTheMeters() {
 		// Level 6: a magnet comes down lane 5 and a diamond down lane 12.
-		GameRun run = Player(6).Play(Race(6) + "wait 5; touch 100 200; wait 0.6; release 100 200; wait 1; screen; wait 4; screen");
+		GameRun run = Player(6).Play(Race(6) + "wait 5; touch 100 200; wait 0.6; release 100 200; wait 1.5; screen; wait 4; screen");
 		Assert.Contains("Diamond collected.", From(run, 0));
 		Assert.Contains("magnet_icon: MAGNET ON", From(run, 1));
 		Assert.Equal("1", run.Text("gp_diamond_meter/diamond_value"));
@@ -124,19 +125,19 @@ public class RaceTests {
 
 	[Fact]
 	public void RobbingTwoBankCarsFinishesLevel3WithStarsCoinsAndTheNextLevel() {
-		// Bank cars come down lane 13, then lane 11. The hero lets the first one down lane 13 go by and robs the
-		// next one there, then weaves through the traffic (lanes 11, 9, 6 and 7) to the one down lane 11.
+		// Bank cars come down lane 13, then lane 9. The hero lets the first one down lane 13 go by and robs the
+		// next one there, then waits in lane 10 for the cars ahead in lanes 11 to 13 to pass and robs the one down lane 9.
 		string Right(int lanes) => string.Concat(Enumerable.Repeat("touch 650 200; release 650 200; ", lanes));
 		string Left(int lanes) => string.Concat(Enumerable.Repeat("touch 100 200; release 100 200; ", lanes));
-		GameRun run = Player(3).Play(Race(3) + "wait 8.3; " + Right(5) + "wait 2.9; " + Left(2) + "wait 1.8; " + Left(2) + "wait 7.4; " + Left(3)
-			+ "wait 6.6; " + Right(1) + "wait 6.5; " + Right(4) + "wait 15; screen; tap next_button; wait 2; screen");
+		GameRun run = Player(3).Play(Race(3) + "wait 10.8; " + Right(5) + "wait 2.9; " + Left(3) + "wait 4.9; " + Left(1)
+			+ "wait 14; screen; tap next_button; wait 2; screen");
 		string done = From(run, 1);
 		Assert.Contains("gp_bankcar_meter/bankcar_value: 2 / 2", done);
 		Assert.Contains("level_completed(Clone)/star_3_value: *", done);
-		// 36 coins and 4 diamonds from the two robberies, the level's reward of 30 and 3 coins a diamond.
-		Assert.Contains("level_completed(Clone)/coins/coins_value: " + (36 + 4 * 3 + 30), done);
+		// 36 coins and 8 diamonds, most from the two robberies, the level's reward of 30 and 3 coins a diamond.
+		Assert.Contains("level_completed(Clone)/coins/coins_value: " + (36 + 8 * 3 + 30), done);
 		Assert.Equal(3, run.SavedInt(GameParams.LEVEL_STAR_NUM_PREFIX + 3));
-		Assert.Equal(700 + 36 + 4 * 3 + 30, run.SavedInt(GameParams.GLOBAL_COINS_NAME));
+		Assert.Equal(700 + 36 + 8 * 3 + 30, run.SavedInt(GameParams.GLOBAL_COINS_NAME));
 		Assert.Equal(4, run.SavedInt(GameParams.LAST_LEVEL_UNLOCKED_NAME));
 		Assert.Equal("episodes_HD", run.Scene());
 	}

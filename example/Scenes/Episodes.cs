@@ -7,7 +7,7 @@ public static partial class Scenes {
 		GameObject camera = MainCamera();
 		EpisodeController map = camera.AddComponent<EpisodeController>();
 		Obj("main_bg", camera);
-		Sprite("fader", camera, 600, 1024).AddComponent<FaderController>();
+		Sprite("fader", camera, GScreen.width, GScreen.height).AddComponent<FaderController>();
 		Obj("main_anchor_middle_center", camera);
 		Text("trash_currency_value", Obj("currency_meter", camera, 200, 480));
 		Button("arrow_left", camera, camera, "Left").transform.localPosition = new Vector3(-250, 0, 0);

@@ -10,7 +10,7 @@ public static partial class Scenes {
 
 		GameObject store = Obj("ingame_store");
 		Text("title", store, "QUICK FIX");
-		Text("price", Button("buy_button", store, store, "Buy", 160 * k, 80 * k), "" + GameParams.QUICK_FIX_UNIT_PRICE);
+		Text("price", Button("buy_button", store, store, "Buy", 160 * k, 80 * k));
 		store.AddComponent<InGameStoreController>();
 		gameManager.GetComponent<StoreItemController>().ingameStorePrefab = Prefab(store);
 

@@ -4,7 +4,7 @@ public static partial class Scenes {
 
 	// The menu camera pans between the trophies (left), the main menu (0) and the garage (right).
 	static void MainMenu() {
-		float width = HD ? 600 : 480, height = HD ? 1024 : 854;
+		float width = HD ? 800 : 480, height = HD ? 1280 : 854;
 		GameObject camera = MainCamera();
 		MainMenuController menu = camera.AddComponent<MainMenuController>();
 		Obj("main_anchor_middle_center", camera);

@@ -67,8 +67,8 @@ public static partial class Scenes {
 		GameObject camera = Obj(GameParams.MAIN_CAMERA_NAME);
 		camera.AddComponent<Camera>();
 		tk2dCamera tk2d = camera.AddComponent<tk2dCamera>();
-		tk2d.nativeResolutionWidth = HD ? 600 : 480;
-		tk2d.nativeResolutionHeight = HD ? 1024 : 854;
+		tk2d.nativeResolutionWidth = HD ? 800 : 480;
+		tk2d.nativeResolutionHeight = HD ? 1280 : 854;
 		return camera;
 	}
 
@@ -86,7 +86,7 @@ public static partial class Scenes {
 		GameObject camera = MainCamera();
 		Text("res_test", camera);
 		SplashController splash = camera.AddComponent<SplashController>();
-		splash.backgroundPrefab = Prefab(Sprite("splash_bg", null, 600, 1024));
+		splash.backgroundPrefab = Prefab(Sprite("splash_bg", null, 800, 1280));
 		splash.gameLogoPrefab = Prefab(Sprite(GameParams.GAME_LOGO_NAME, null, 400, 200));
 		splash.gameLogoPrefab.AddComponent<GameLogoController>();
 		splash.loadingTextPrefab = LoadingTextPrefab();
