@@ -9,8 +9,22 @@ public class GameTrophyController : MonoBehaviour {
 	
 	private LinkedList<int> trophiesAchieved;	
 	
+	/// <summary>
+	/// What this race has added so far to each saved total. A revived race is checked at each
+	/// crash and at its end with the same running values, and adds only what it has not added yet.
+	/// </summary>
+	private Dictionary<Trophy.TrophyType, float> raceAdded;
+	
 	void Awake () {
 		trophiesAchieved = new LinkedList<int> ();
+		raceAdded = new Dictionary<Trophy.TrophyType, float> ();
+	}
+	
+	private float NotYetAdded (float raceValue, Trophy.TrophyType trophyType) {
+		float added;
+		raceAdded.TryGetValue (trophyType, out added);
+		raceAdded [trophyType] = Mathf.Max (added, raceValue);
+		return Mathf.Max (raceValue - added, 0);
 	}
 	
 	/**
@@ -18,7 +32,7 @@ public class GameTrophyController : MonoBehaviour {
 	 */ 
 	private void CheckTotalDistanceAchieved () {
 		
-		float playerDistance = GameState.CURRENT_DISTANCE;
+		float playerDistance = NotYetAdded (GameState.CURRENT_DISTANCE, Trophy.TrophyType.DIST);
 		// Lifetime totals are stored value plus this run. For example, a stored 4000 plus 700 this
 		// run gives 4700, which is then tested against the three tiers.
 		float totalDistance = GameParams.TROPHY_TOTAL_DIST + playerDistance;		
@@ -41,7 +55,7 @@ public class GameTrophyController : MonoBehaviour {
 	
 	private void CheckTotalCoinsAchieved () {
 		
-		float playerDistance = GameState.COINS_COLLECTED;
+		float playerDistance = NotYetAdded (GameState.COINS_COLLECTED, Trophy.TrophyType.COINS);
 		float totalDistance = GameParams.TROPHY_TOTAL_COINS + playerDistance;		
 		
 		if (!PersistManager.IsTrophyAchieved (4) && totalDistance >= GameParams.TROPHY_COINS_1) {
@@ -58,7 +72,7 @@ public class GameTrophyController : MonoBehaviour {
 	}
 	
 	private void CheckTotalOpositeDistanceAchieved () { 
-		float playerDistance = GameState.CURRENT_OPOSITE_DISTANCE;
+		float playerDistance = NotYetAdded (GameState.CURRENT_OPOSITE_DISTANCE, Trophy.TrophyType.OPO);
 		float totalDistance = GameParams.TROPHY_TOTAL_OPO + playerDistance;       		
 		
 		if (!PersistManager.IsTrophyAchieved (7) && totalDistance >= GameParams.TROPHY_OPO_1) {
@@ -75,7 +89,7 @@ public class GameTrophyController : MonoBehaviour {
 	}
 	
 	private void CheckTotalKillAchieved () { 
-		float playerDistance = GameState.MAFIA_CAR_KILLED;
+		float playerDistance = NotYetAdded (GameState.MAFIA_CAR_KILLED, Trophy.TrophyType.KILL);
 		float totalDistance = GameParams.TROPHY_TOTAL_KILL + playerDistance;       		
 		
 		if (!PersistManager.IsTrophyAchieved (10) && totalDistance >= GameParams.TROPHY_KILL_1) {
@@ -117,9 +131,8 @@ public class GameTrophyController : MonoBehaviour {
 	
 	private void CheckTotalGogglesAchieved () { 
 		
-		// This adds at most 1 per run: it depends only on whether goggles were active at check
-		// time.
-		float playerValue = GameState.GOGGLES_ACTIVE ? 1 : 0; 
+		// This adds at most 1 per run: once goggles are found active at a check.
+		float playerValue = NotYetAdded (GameState.GOGGLES_ACTIVE ? 1 : 0, Trophy.TrophyType.GOGGLES); 
 		float totalValue = GameParams.TROPHY_TOTAL_GOGGLES + playerValue;       
 		
 		if (!PersistManager.IsTrophyAchieved (16) && totalValue >= GameParams.TROPHY_GOGGLES_1) {
@@ -136,7 +149,7 @@ public class GameTrophyController : MonoBehaviour {
 	}
 	
 	private void CheckTotalDiamondsAchieved () { 
-		float playerDistance = GameState.DIAMONDS_COLLECTED;
+		float playerDistance = NotYetAdded (GameState.DIAMONDS_COLLECTED, Trophy.TrophyType.DIAMONDS);
 		float totalDistance = GameParams.TROPHY_TOTAL_DIAMONDS + playerDistance;       		
 		
 		if (!PersistManager.IsTrophyAchieved (19) && totalDistance >= GameParams.TROPHY_DIAMONDS_1) {
@@ -169,8 +182,8 @@ public class GameTrophyController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Each check appends to persisted totals, so calling this twice for one run counts the run
-	/// twice.
+	/// Each check appends to persisted totals what the race has gained since the last check (the
+	/// max speed is kept as a record).
 	/// </summary>
 	public void CheckTrophiesAchieved () {
 		CheckTotalDistanceAchieved ();

@@ -56,6 +56,8 @@ public class LosingTests {
 		Assert.Equal("NEED MORE COINS", run.Text("revive(Clone)/item_need_coins"));
 		Assert.Contains("[Tapjoy] ShowOffers", After(run, "item_need_coins"));
 		Assert.Equal(600, run.SavedInt(GameParams.GLOBAL_COINS_NAME));
+		// Checked at both crashes, the race adds its distance to the trophy total once.
+		Assert.Equal(float.Parse(run.Text("gp_dist_meter/dist_value")), PersistManager.GetTrophyTotalValue(Trophy.TrophyType.DIST));
 	}
 
 	[Fact]
