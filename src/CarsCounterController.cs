@@ -6,7 +6,7 @@ public class CarsCounterController : MonoBehaviour {
 
 	/// <summary>
 	/// Counts unequipped cars priced at or below the saved coins; with zero such cars the whole
-	/// badge is hidden.
+	/// badge is hidden, else it is shown.
 	/// </summary>
 	public void SetCarsCounter() {
 		int carsCounter = 0;
@@ -20,6 +20,7 @@ public class CarsCounterController : MonoBehaviour {
 			gameObject.SetActive(false);
 			return;
 		}
+		gameObject.SetActive(true);
 		// Looked up on each call, only after the count is known to be non-zero.
 		carsNumCounter = GameUtils.FindChild(this.gameObject, "cars_counter_num").GetComponent<tk2dTextMesh>();
 		carsNumCounter.text = string.Empty + carsCounter;

@@ -97,6 +97,11 @@ public class EpisodeController : MonoBehaviour {
 	
 	private void Start () {
 		if(PlayerFlowManager.CanShowEnergySystem()) {
+			fuel = GameUtils.FindChild(gameObject, "fuel");
+			fuelPos = fuel.transform.localPosition;
+			fuelController = fuel.GetComponent<FuelController>();
+			// The race starts once the spent unit has gone from the gauge.
+			fuelController.fuelUsedComplete = StartRace;
 		}
 		
 		SetRaceButton();

@@ -64,8 +64,8 @@ public class FuelController : MonoBehaviour {
 			}
 		}
 		
-		// At two or fewer units the low slots switch to the red sprites. At 2 both reds show, and
-		// at 1 only red1 shows.
+		// At two or fewer units the low slots switch to the red sprites. At 2 both reds show, at 1
+		// only red1 shows, and otherwise neither.
 		if(GameParams.FUEL_LEVEL == 2) {
 			fuelLevels[0].SetActive(false);
 			fuelLevels[1].SetActive(false);
@@ -75,7 +75,7 @@ public class FuelController : MonoBehaviour {
 			fuelLevels[0].SetActive(false);
 			red1.SetActive(true);
 			red2.SetActive(false);
-		} else if(GameParams.FUEL_LEVEL == 0) {
+		} else {
 			red1.SetActive(false);
 			red2.SetActive(false);
 		}
@@ -101,10 +101,11 @@ public class FuelController : MonoBehaviour {
 			return;
 		}
 		
-		// With zero fuel and no handler attached, the method carries on. level then becomes -1,
-		// and that index fails.
-		if(GameParams.FUEL_LEVEL == 0 && noFuelComplete != null) {
-			noFuelComplete();
+		// With zero fuel nothing is spent; the no-fuel handler runs if one is attached.
+		if(GameParams.FUEL_LEVEL == 0) {
+			if(noFuelComplete != null) {
+				noFuelComplete();
+			}
 			return;
 		}
 		

@@ -1137,9 +1137,9 @@ public class GameController : MonoBehaviour, ITouchListener
 	
 	public void TriggerQuickFix() 
 	{	
-		// The check is strictly greater than zero, so a price equal to the balance is refused.
-		// With 10 coins and a price of 10, 10 - 10 = 0 and no quick fix is triggered.
-		bool canSpendCoins = (GameParams.GLOBAL_TRASH_CURRENCY - GameParams.QUICK_FIX_UNIT_PRICE > 0);
+		// A balance equal to the price is enough: with 10 coins and a price of 10 the quick fix is
+		// offered.
+		bool canSpendCoins = (GameParams.GLOBAL_TRASH_CURRENCY - GameParams.QUICK_FIX_UNIT_PRICE >= 0);
 		
 		// A quick fix needs level 8 or above, the armor tutorial done and more than 2000 distance.
 		if(GameState.CURRENT_LEVEL_NUM > 7 && PlayerFlowManager.ARMOR_TUTORIAL_DONE && GameState.CURRENT_DISTANCE > 2000 && canSpendCoins)

@@ -88,7 +88,7 @@ public class GameParams {
     public static string GAME_LOGO_NAME = "game_logo";
 
     public static int DIAMOND_TO_COIN_CONVERTION_RATIO = 3;
-	public static int INITIAL_GLOBAL_TRASH_CURRENCY = 400;
+	public const int INITIAL_GLOBAL_TRASH_CURRENCY = 400;
 	public static int GOOGLES_UNIT_PRICE = 300;
     public static int MAGNET_UNIT_PRICE = 300;
     public static int ANTIRADAR_UNIT_PRICE = 300;

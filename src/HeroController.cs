@@ -196,9 +196,8 @@ public class HeroController : AbstractItemController
     {
         bumpAnim = Instantiate(bumpAnimPrefab) as GameObject;
         bumpAnim.transform.parent = gameObject.transform;
-        // Sits at the bottom edge of the sprite. Its z uses the hero's local y, so moving the hero
-        // vertically moves this offset too.
-        bumpAnim.transform.localPosition = new Vector3(0, -spriteHeight / 2, gameObject.transform.localPosition.y - 1);
+        // Sits at the bottom edge of the sprite, just in front of the hero.
+        bumpAnim.transform.localPosition = new Vector3(0, -spriteHeight / 2, -1);
         bumpAnimController = bumpAnim.GetComponent<BumpAnimController>();
 
         HERO_STATE = HeroState.HERO_RACING;

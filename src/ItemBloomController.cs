@@ -58,7 +58,7 @@ public class ItemBloomController : AbstractStaticItemController {
     }
 
     private void Stage2Started() {
-        iTween.StopByName("stage_1");
+        iTween.StopByName(gameObject, "stage_1");
     }
 
     private void BloomCompleted() {

@@ -302,12 +302,12 @@ public class LevelCompletedController : MonoBehaviour {
 			float time = countTime;
 			float iterations =  iterationsNum;
 	        float chunkedTime = time / iterations;
-			// iterations is a float, so this is float division rounded up. For 45, steps of 3 go
-			// past 45 and the last write below sets the exact total.
+			// iterations is a float, so this is float division rounded up. For 45, steps of 3 would
+			// go past 45, so the shown value stops at the total.
 			float chunkedValue = Mathf.Ceil(maxValue/iterations);
 	        for( int i = 0; i < iterations; i++ ) {
 	            tempValue = tempValue + chunkedValue;
-				textValue.text = string.Empty + tempValue;
+				textValue.text = string.Empty + Mathf.Min(tempValue, startValue + maxValue);
 				textValue.Commit();
 	            yield return new WaitForSeconds(chunkedTime);
 	        }
@@ -341,7 +341,7 @@ public class LevelCompletedController : MonoBehaviour {
 			float chunkedValue = Mathf.Ceil(maxValue/iterations);
 	        for( int i = 0; i < iterations; i++ ) {
 	            tempValue = tempValue - chunkedValue;
-				textValue.text = string.Empty + tempValue;
+				textValue.text = string.Empty + Mathf.Max(tempValue, 0);
 				textValue.Commit();
 	            yield return new WaitForSeconds(chunkedTime);
 	        }

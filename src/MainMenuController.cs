@@ -343,7 +343,7 @@ public class MainMenuController: MonoBehaviour {
 	public void GoToCarsForce(bool effect) {
 		// Skips the BUTTONS_BLOCKED check so Start can position the camera even if buttons are
 		// blocked.
-		MoveCamera(-GScreen.width, true);
+		MoveCamera(-GScreen.width, effect);
 		SetScreen(MenuScreen.CARS);
 	}
 

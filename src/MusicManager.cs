@@ -77,7 +77,7 @@ public class MusicManager : MonoBehaviour {
 		
 		if(MusicTypeValue == musicType) {
 			
-			musicSource.clip = menuTheme;
+			musicSource.clip = ResolveAudioClip(musicType);
 			
 			if(GameParams.MUSIC_ENABLED) {				
 				musicSource.loop = true;	

@@ -352,9 +352,7 @@ public class SpawnController : MonoBehaviour {
     void SpawnDiamonds(float delta)
     {
         diamondTime += delta;
-        // The diamond timer uses SPAWN_BOOST_TIME, and the boost timer below uses
-        // SPAWN_DIAMOND_TIME.
-        if (GameUtils.TimeHasCome(diamondTime, SpawnParams.SPAWN_BOOST_TIME))
+        if (GameUtils.TimeHasCome(diamondTime, SpawnParams.SPAWN_DIAMOND_TIME))
         {
             diamondTime = 0;
             GameObject diamond = SpawnItem(diamondPrefab, SpawnParams.GetRandomCollectiblePosition(), staticCameraTransform);
@@ -364,7 +362,7 @@ public class SpawnController : MonoBehaviour {
     void SpawnBoost(float delta)
     {
         boostTime += delta;
-        if (GameUtils.TimeHasCome(boostTime, SpawnParams.SPAWN_DIAMOND_TIME))
+        if (GameUtils.TimeHasCome(boostTime, SpawnParams.SPAWN_BOOST_TIME))
         {
             boostTime = 0;
             GameObject boost = SpawnItem(boostPrefab, SpawnParams.GetRandomCollectiblePosition(), staticCameraTransform);
@@ -417,7 +415,8 @@ public class SpawnController : MonoBehaviour {
             }   
 
             // Lanes are walked from the highest index down. If two special cars draw the same
-            // lane, mafia beats bank and bank beats police, and the loser stays pending.
+            // lane, mafia beats bank and bank beats police, and the loser stays pending, as does a
+            // special car whose lane is full.
             for (int l = GameParams.ROAD_LANE_NUM - 1; l >= 0; l--)
             {
                 SpawnLaneConfig conf = laneConfigs[l];
@@ -431,7 +430,7 @@ public class SpawnController : MonoBehaviour {
                     conf.currentTime = 0;
                     float speed = CalculateSpeedY(l, conf.oposite);
 
-                    if (spawnMafiaCar && laneWhereToSpawnMafiaCar == l)
+                    if (spawnMafiaCar && laneWhereToSpawnMafiaCar == l && spawnedCars[l].Count <= 4)
                     {
                         SpawnCar(l, speed, conf.oposite, CarType.MAFIA_CAR);
                         spawnMafiaCar = false;
@@ -439,7 +438,7 @@ public class SpawnController : MonoBehaviour {
                         conf.nextSpawnInterval = CalculateNextSpawnInterval(l, speed, conf.oposite, 
                                                                             CarType.MAFIA_CAR);
                     }
-                    else if (spawnBankCar && laneWhereToSpawnBankCar == l)
+                    else if (spawnBankCar && laneWhereToSpawnBankCar == l && spawnedCars[l].Count <= 4)
                     {
                         SpawnCar(l, speed, conf.oposite, CarType.BANK_CAR);
                         spawnBankCar = false;
@@ -447,7 +446,7 @@ public class SpawnController : MonoBehaviour {
                         conf.nextSpawnInterval = CalculateNextSpawnInterval(l, speed, conf.oposite, 
                                                                             CarType.BANK_CAR);
                     }
-                    else if (spawnPoliceCar && laneWhereToSpawnPoliceCar == l)
+                    else if (spawnPoliceCar && laneWhereToSpawnPoliceCar == l && spawnedCars[l].Count <= 4)
                     {
                         SpawnCar(l, speed, conf.oposite, CarType.POLICE_CAR);
                         spawnPoliceCar = false;
@@ -485,13 +484,12 @@ public class SpawnController : MonoBehaviour {
 
         if (carType == CarType.NORMAL_CAR)
         {
-            // The int Range excludes the last prefab, so normalCarPrefabs needs at least two
-            // entries. In lanes 3..9, index 0 is drawn again from 1 up to Length - 2.
-            int normalCarIndex = UnityEngine.Random.Range(0, normalCarPrefabs.Length - 1);
+            // In lanes 3..9, index 0 is drawn again from 1 up to the last prefab.
+            int normalCarIndex = UnityEngine.Random.Range(0, normalCarPrefabs.Length);
 
             if (normalCarIndex == 0 && laneNum < 10 && laneNum > 2)
             {
-                normalCarIndex = UnityEngine.Random.Range(1, normalCarPrefabs.Length - 1);
+                normalCarIndex = UnityEngine.Random.Range(1, normalCarPrefabs.Length);
             }
             car = SpawnItem(normalCarPrefabs[normalCarIndex], carPos);
 
@@ -499,9 +497,7 @@ public class SpawnController : MonoBehaviour {
         }
         else if (carType == CarType.MAFIA_CAR)
         {
-            // The last mafia prefab is never drawn, because Range excludes the max. This also
-            // holds for the tutorial spawn.
-            car = SpawnItem(mafiaCarsPrefab[UnityEngine.Random.Range(0, mafiaCarsPrefab.Length - 1)], carPos);
+            car = SpawnItem(mafiaCarsPrefab[UnityEngine.Random.Range(0, mafiaCarsPrefab.Length)], carPos);
         }
         else if (carType == CarType.BANK_CAR)
         {
@@ -918,7 +914,7 @@ public class SpawnController : MonoBehaviour {
         Vector3 carPos = new Vector3(-GScreen.width, 0, SpawnParams.Z_GAME_ACTION);
         GameObject car = null;
 
-        car = SpawnItem(mafiaCarsPrefab[UnityEngine.Random.Range(0, mafiaCarsPrefab.Length - 1)], carPos);
+        car = SpawnItem(mafiaCarsPrefab[UnityEngine.Random.Range(0, mafiaCarsPrefab.Length)], carPos);
         CarController controller = car.GetComponent<CarController>();
         controller.Oposite = false;
         controller.LaneNum = laneNum;

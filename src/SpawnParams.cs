@@ -203,6 +203,7 @@ public class SpawnParams {
 			SPAWN_OBSTACLE_TIME = SPAWN_OBSTACLE_MAX_TIME;
 			SPAWN_MAFIA_CAR_TIME = 5f;
 			SPAWN_BANK_CAR_TIME = 7f;
+			updateIndex = 1;
 		}
 	}
 	
@@ -210,8 +211,8 @@ public class SpawnParams {
 	
 	public static void UpdateEndlessSpawnParams() {
 		
-		// Fires once for each 1000 distance units passed. updateIndex is static and never reset
-		// here, so a second endless run keeps the thresholds reached by the first.
+		// Fires once for each 1000 distance units passed. SetupParams puts updateIndex back to 1
+		// for each endless run.
 		if(GameState.CURRENT_DISTANCE > updateIndex * 1000) {
 
 			updateIndex = updateIndex + 1;

@@ -146,8 +146,7 @@ public class TapjoyManager : MonoBehaviour
     public void HandleTapjoyConnectFailed()
     {
         Debug.Log("[TAPJOY] HandleTapjoyConnectFailed");
-        // Failure also sets the flag, so ShowOffers treats a failed connect as connected.
-        TAPJOY_CONNECTED = true;
+        TAPJOY_CONNECTED = false;
     }
     
     void HandleGetCoinsSucceeded(int coins)

@@ -3,13 +3,15 @@ using UnityEngine;
 public class TargetAimController : MonoBehaviour {
     private bool _locked = false;
     /// <summary>
-    /// Setting true shows the marker in white at once, so the lock blink starts from a visible
-    /// frame; setting false only clears the flag.
+    /// Setting true restarts the lock blink and shows the marker in white at once, so the blink
+    /// starts from a visible frame; setting false only clears the flag.
     /// </summary>
     public bool Locked {
         set {
             _locked = value;
             if (_locked) {
+                lockedCounter = 0;
+                lockedDone = false;
                 this.transform.renderer.enabled = true;
                 sprite.color = Color.white;
             }

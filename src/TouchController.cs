@@ -62,18 +62,17 @@ public class TouchController : MonoBehaviour {
 				float x = (touch.position.x * GScreen.width) / Screen.width; 
       			float y = (touch.position.y * GScreen.height) / Screen.height;
 				
-				// A HUD hit returns from the whole method, so any later touches in the same frame
-				// are dropped.
+				// A HUD hit skips only this touch; the other touches of the frame still count.
 				if(IsHudSection(x , y)) {
-					return;
+					continue;
 				}	
 				
 				TouchObject to;
 				to = new TouchObject();
 				to.touch = touch;
-				// The touch is recorded with Input.mousePosition, not touch.position. The raw
-				// value is converted to the scaled space again in TouchedStarted.
-				to.position = Input.mousePosition;
+				// The touch is recorded with its own raw position, which is converted to the scaled
+				// space again in TouchedStarted.
+				to.position = new Vector3(touch.position.x, touch.position.y, 0);
 				to.phase = touch.phase;
 				TouchedStarted(to);
 			}
@@ -84,13 +83,13 @@ public class TouchController : MonoBehaviour {
       			float y = (touch.position.y * GScreen.height) / Screen.height;
 				
 				if(IsHudSection(x , y)) {
-					return;
+					continue;
 				}
 				
 				TouchObject to;
 				to = new TouchObject();
 				to.touch = touch;
-				to.position = Input.mousePosition;
+				to.position = new Vector3(touch.position.x, touch.position.y, 0);
 				to.phase = touch.phase;
 				TouchedEnded(to);
 			}
@@ -165,8 +164,8 @@ public class TouchController : MonoBehaviour {
 		}
 		
 		int index = 0;
-		// Either slot can be null when its button object was not found in Awake, and Contains
-		// reads from the collider it is given.
+		// Either slot can be null when its button object was not found in Awake; Contains then
+		// returns false.
 		foreach(BoxCollider button in buttons) {
 			contains = Contains(x, y, button, index);
 			index++;
@@ -178,6 +177,9 @@ public class TouchController : MonoBehaviour {
 		return contains;
 	}
 	private bool Contains(float x, float y, BoxCollider buttonCollider, int index) {
+		if(buttonCollider == null) {
+			return false;
+		}
 		
 		// Slot 1 holds the rocket button, which is ignored before level 4 in levels mode, so taps
 		// over its area still count as play input.

@@ -88,6 +88,10 @@ public class ExtrasTests {
 		SpawnParams.UpdateEndlessSpawnParams();
 		SpawnParams.UpdateEndlessSpawnParams();
 		Assert.Equal(obstacles - SpawnParams.SPAWN_OBSTACLE_CHUNK_TIME, SpawnParams.SPAWN_OBSTACLE_TIME, 3);
+		// The next endless run counts its thousands from the start again.
+		SpawnParams.SetupParams();
+		SpawnParams.UpdateEndlessSpawnParams();
+		Assert.Equal(obstacles - SpawnParams.SPAWN_OBSTACLE_CHUNK_TIME, SpawnParams.SPAWN_OBSTACLE_TIME, 3);
 	}
 
 	[Fact]

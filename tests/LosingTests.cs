@@ -62,11 +62,12 @@ public class LosingTests {
 
 	[Fact]
 	public void AfterTheReviveTimeoutLevelFailedBanksTheRunsCoinsAndDiamondsAndRestartRacesTheLevelAgain() {
-		GameRun run = Racer().Play(RACE + CRASH + "wait 9; screen; tap restart_button; wait 2; screen");
-		// One coin and one diamond (3 coins).
-		Assert.Contains("level_failed(Clone)/coins/coins_value: 4", run.Output);
+		// The hero takes the diamond in lane 5 and comes back to lane 8 to crash at 17.7 s.
+		GameRun run = Racer().Play(RACE + "tap exit_button; wait 9.5; " + LEFT + LEFT + LEFT + "wait 2; " + RIGHT + RIGHT + RIGHT + "wait 18; screen; tap restart_button; wait 2; screen");
+		// Two coins and one diamond (3 coins).
+		Assert.Contains("level_failed(Clone)/coins/coins_value: 5", run.Output);
 		Assert.Contains("level_failed(Clone)/wrecked: WRECKED", run.Output);
-		Assert.Equal(1004, run.SavedInt(GameParams.GLOBAL_COINS_NAME));
+		Assert.Equal(1005, run.SavedInt(GameParams.GLOBAL_COINS_NAME));
 		Assert.Equal("12", run.Text("start_level_menu(Clone)/level_num_value"));
 	}
 

@@ -94,8 +94,8 @@ public class RaceTests {
 
 	[Fact]
 	public void AMagnetPullsDiamondsAndCoinsFromOtherLanesOntoTheMeters() {
-		// Level 6: a magnet comes down lane 5 and a diamond down lane 12.
-		GameRun run = Player(6).Play(Race(6) + "wait 5; touch 100 200; wait 0.6; release 100 200; wait 1.5; screen; wait 4; screen");
+		// Level 6: a magnet comes down lane 5 and a diamond down lane 7.
+		GameRun run = Player(6).Play(Race(6) + "wait 5; touch 100 200; wait 0.6; release 100 200; wait 5.2; screen; wait 4; screen");
 		Assert.Contains("Diamond collected.", From(run, 0));
 		Assert.Contains("magnet_icon: MAGNET ON", From(run, 1));
 		Assert.Equal("1", run.Text("gp_diamond_meter/diamond_value"));
@@ -104,13 +104,13 @@ public class RaceTests {
 
 	[Fact]
 	public void APoliceRadarBustsTheHeroUnlessTheAntiRadarWasBought() {
-		// Level 18: a police car comes down the lane next to the hero's.
-		GameRun busted = Player(18).Play(Start(18) + "wait 0.5; tap exit_button; wait 13; screen; wait 6; screen");
+		// Level 19: a police car comes down the lane next to the hero's.
+		GameRun busted = Player(19).Play(Start(19) + "wait 0.5; tap exit_button; wait 13; screen; wait 6; screen");
 		Assert.Contains("police_car(Clone)/radar_wave: RADAR", From(busted, 1));
 		Assert.Contains("CURRENT_STATE -> GAME_STATE_BUSTED", From(busted, 1));
 		Assert.Equal("BUSTED", busted.Text("level_failed(Clone)/busted"));
 		Assert.DoesNotContain("REVIVE_MENU", busted.Output);
-		GameRun free = Player(18).Play(Start(18) + "wait 0.5; tap anti_radar_booster; tap exit_button; wait 13; screen; wait 3; screen");
+		GameRun free = Player(19).Play(Start(19) + "wait 0.5; tap anti_radar_booster; tap exit_button; wait 13; screen; wait 4; screen");
 		Assert.DoesNotContain("radar_wave", free.Output);
 		Assert.DoesNotContain("BUSTED", free.Output);
 	}
@@ -125,19 +125,19 @@ public class RaceTests {
 
 	[Fact]
 	public void RobbingTwoBankCarsFinishesLevel3WithStarsCoinsAndTheNextLevel() {
-		// Bank cars come down lane 13, then lane 9. The hero lets the first one down lane 13 go by and robs the
-		// next one there, then waits in lane 10 for the cars ahead in lanes 11 to 13 to pass and robs the one down lane 9.
+		// Bank cars come down lane 13, then lane 10. The hero robs the first one in lane 13, then steps left lane by
+		// lane as the cars ahead in lanes 13, 12 and 11 come down on it, and robs the next one in lane 10.
 		string Right(int lanes) => string.Concat(Enumerable.Repeat("touch 650 200; release 650 200; ", lanes));
 		string Left(int lanes) => string.Concat(Enumerable.Repeat("touch 100 200; release 100 200; ", lanes));
-		GameRun run = Player(3).Play(Race(3) + "wait 10.8; " + Right(5) + "wait 2.9; " + Left(3) + "wait 4.9; " + Left(1)
+		GameRun run = Player(3).Play(Race(3) + "wait 6.5; " + Right(5) + "wait 2.6; " + Left(1) + "wait 5.5; " + Left(1) + "wait 1.5; " + Left(1)
 			+ "wait 14; screen; tap next_button; wait 2; screen");
 		string done = From(run, 1);
 		Assert.Contains("gp_bankcar_meter/bankcar_value: 2 / 2", done);
 		Assert.Contains("level_completed(Clone)/star_3_value: *", done);
-		// 36 coins and 8 diamonds, most from the two robberies, the level's reward of 30 and 3 coins a diamond.
-		Assert.Contains("level_completed(Clone)/coins/coins_value: " + (36 + 8 * 3 + 30), done);
+		// 36 coins and 4 diamonds, most from the two robberies, the level's reward of 30 and 3 coins a diamond.
+		Assert.Contains("level_completed(Clone)/coins/coins_value: " + (36 + 4 * 3 + 30), done);
 		Assert.Equal(3, run.SavedInt(GameParams.LEVEL_STAR_NUM_PREFIX + 3));
-		Assert.Equal(700 + 36 + 8 * 3 + 30, run.SavedInt(GameParams.GLOBAL_COINS_NAME));
+		Assert.Equal(700 + 36 + 4 * 3 + 30, run.SavedInt(GameParams.GLOBAL_COINS_NAME));
 		Assert.Equal(4, run.SavedInt(GameParams.LAST_LEVEL_UNLOCKED_NAME));
 		Assert.Equal("episodes_HD", run.Scene());
 	}

@@ -121,6 +121,7 @@ public static class Mathf {
 	public static float Ceil(float f) { return MathF.Ceiling(f); }
 	public static int CeilToInt(float f) { return (int)MathF.Ceiling(f); }
 	public static float Max(float a, float b) { return a > b ? a : b; }
+	public static float Min(float a, float b) { return a < b ? a : b; }
 	public static float Round(float f) { return MathF.Round(f); }
 }
 
