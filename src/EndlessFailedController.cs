@@ -154,11 +154,11 @@ public class EndlessFailedController : MonoBehaviour {
 			float iterations = 15;
 			float chunkedTime = time / iterations;
 			// maxValue / iterations is float division, so each step is rounded up. For example,
-			// 100 gives steps of 7, and 15 steps overshoot to 105 before the final exact write.
+			// 100 gives steps of 7, and the shown value stops at the total rather than reach 105.
 			float chunkedValue = Mathf.Ceil(maxValue / iterations);
 			for (int i=0;i<iterations;i++) {
 				tempValue += chunkedValue;
-				textValue.text = string.Empty + tempValue;
+				textValue.text = string.Empty + Mathf.Min(tempValue, startValue + maxValue);
 				textValue.Commit();
 				yield return new WaitForSeconds(chunkedTime);
 			}
@@ -173,8 +173,7 @@ public class EndlessFailedController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Counts maxValue down to 0 in 15 steps. Intermediate values can go negative before the final
-	/// 0 is written.
+	/// Counts maxValue down to 0 in 15 steps; the shown value stops at 0.
 	/// </summary>
 	private IEnumerator DecrementFieldValue(float delay, tk2dTextMesh textValue, int maxValue) {
 		if (delay > 0) {
@@ -191,7 +190,7 @@ public class EndlessFailedController : MonoBehaviour {
 			float chunkedValue = Mathf.Ceil(maxValue / iterations);
 			for (int i=0;i<iterations;i++) {
 				tempValue -= chunkedValue;
-				textValue.text = string.Empty + tempValue;
+				textValue.text = string.Empty + Mathf.Max(tempValue, 0);
 				textValue.Commit();
 				yield return new WaitForSeconds(chunkedTime);
 			}

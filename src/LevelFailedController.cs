@@ -126,9 +126,9 @@ public class LevelFailedController : MonoBehaviour {
 	
 	/// <summary>
 	/// Counts from startValue up to startValue + maxValue over countTime in 15 steps. The shown
-	/// number can overshoot before the exact total is set, e.g. maxValue 20 gives steps of
-	/// ceil(20/15) = 2, reaching 30 before 20 is shown. Stage 0 reports to IncrementDone, stage 1
-	/// to CountingDone, and any other stage reports nothing.
+	/// number stops at the total, e.g. maxValue 20 gives steps of ceil(20/15) = 2 that reach 20
+	/// after 10 steps. Stage 0 reports to IncrementDone, stage 1 to CountingDone, and any other
+	/// stage reports nothing.
 	/// </summary>
 	IEnumerator IncrementFieldValue(float delay, tk2dTextMesh textValue, int startValue, int maxValue, int stage)
 	{
@@ -151,7 +151,7 @@ public class LevelFailedController : MonoBehaviour {
 			
 			for(int i = 0; i < iterations; i++) {
 				tempValue += chunkedValue;
-				textValue.text = "" + tempValue;
+				textValue.text = "" + Mathf.Min(tempValue, startValue + maxValue);
 				textValue.Commit();
 				yield return new WaitForSeconds(chunkedTime);
 			}
@@ -168,7 +168,7 @@ public class LevelFailedController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Counts down to 0 in 15 steps, and the shown number can go below zero before 0 is set. This
+	/// Counts down to 0 in 15 steps, and the shown number stops at 0. This
 	/// has no completion callback, so the increment running beside it drives the flow.
 	/// </summary>
 	IEnumerator DecrementFieldValue(float delay, tk2dTextMesh textValue, int maxValue)
@@ -190,7 +190,7 @@ public class LevelFailedController : MonoBehaviour {
 			
 			for(int i = 0; i < iterations; i++) {
 				tempValue -= chunkedValue;
-				textValue.text = "" + tempValue;
+				textValue.text = "" + Mathf.Max(tempValue, 0);
 				textValue.Commit();
 				yield return new WaitForSeconds(chunkedTime);
 			}
