@@ -667,10 +667,12 @@ public class GameController : MonoBehaviour, ITouchListener
 				rocketButtonController.HideButton();
 			}
 			
-			// On the very first play no hero is created here, but every later play creates one.
+			// On the very first play the tutorial has made the hero, unless the game was closed on
+			// the start menu after it; CreateHero makes one only where none is.
 			if(PlayerFlowManager.IsFirstPlay())
 			{
 				PlayerFlowManager.FirstPlayDone();
+				CreateHero();
 			}
 			else
 			{

@@ -137,5 +137,6 @@ public class GameState {
 		BOOST_USED = false;
 		CURRENT_OPOSITE_DISTANCE = 0;
 		HERO_LANE_POS = 8;
+		TUTORIAL_ACTIVE = false;
 	}
 }

@@ -76,8 +76,8 @@ public class LevelCompletedController : MonoBehaviour {
 		rewardValue = GameUtils.FindChild(reward, "reward_value").GetComponent<tk2dTextMesh>();
 		rewardValue.text = string.Empty;
 		rewardValue.Commit();
-		// The reward row and bonus appear only while the reward is unconsumed; this class never
-		// marks it consumed.
+		// The reward row and bonus appear only while the reward is unconsumed; the stars saved
+		// below mark it consumed.
 		showReward = !PersistManager.RewardConsumed();
 		
 		if (!showReward)

@@ -104,8 +104,9 @@ public class PersistManager  {
 	public static bool RewardConsumed () {
 		int lastLevelUnlocked = GetLastLevelUnlocked ();
 		// True once progress is at least two levels past the current one, e.g. current 5 and last
-		// unlocked 7; at 6 the reward for level 5 is still open.
-		return lastLevelUnlocked > GameState.CURRENT_LEVEL_NUM + 1;
+		// unlocked 7, or once the level has stars: a level completed before pays no reward again,
+		// even the last one or one left without Next.
+		return lastLevelUnlocked > GameState.CURRENT_LEVEL_NUM + 1 || GetStarsForLevel(GameState.CURRENT_LEVEL_NUM + 1) > 0;
 	}
 	
 	//Get the best distance in endless

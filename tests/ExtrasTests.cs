@@ -128,6 +128,9 @@ public class ExtrasTests {
 		Assert.Contains("[Adunion] linkTo gamescore", run.Output);
 		Assert.Equal(1, run.SavedInt(GameParams.RATE_GIVEN_NAME));
 		Assert.Equal("LEVEL COMPLETED", run.Text("level_completed(Clone)/title"));
+		// Completed before, the level pays its reward no more: only the coins and diamonds.
+		Assert.Equal(Int(run.Text("gp_coin_meter/coin_value")) + GameParams.DIAMOND_TO_COIN_CONVERTION_RATIO * Int(run.Text("gp_diamond_meter/diamond_value")),
+			Int(run.Text("level_completed(Clone)/coins/coins_value")));
 	}
 
 	[Fact]
@@ -151,8 +154,10 @@ public class ExtrasTests {
 		Assert.Contains("start_level_menu(Clone)/level_num_value: 1", screens[2]);
 		Assert.Equal(1, run.SavedInt(GameParams.TUTORIAL_DONE_PREFIX_NAME + 0));
 
-		run.Play(MENU + "tap 1_race_button; wait 2; screen");
+		// Closed on the start menu and started again, the game goes on to the race.
+		run.Play(MENU + "tap 1_race_button; wait 2; screen; wait 3; tap race_button; wait 8; screen");
 		Assert.DoesNotContain("tutorial_0", Screens(run)[0]);
+		Assert.True(Int(run.Text("gp_dist_meter/dist_value")) > 0);
 	}
 
 	[Fact]
@@ -190,6 +195,12 @@ public class ExtrasTests {
 
 		run.Play(MAP + "screen");
 		Assert.Contains("start_level_menu(Clone)/level_num_value: 5", Screens(run)[0]);
+
+		// Left from the pause menu, the rocket tutorial keeps no other level from finishing.
+		GameRun left = Player(5, 100000, null, new[] { 1 });
+		left.Play(MENU + "tap 1_race_button; wait 1; tap race_button; wait 15; key escape; tap menu_button; wait 3; tap mountain_level_4/unlocked; wait 1; "
+			+ "tap mountain_level_4/selected; wait 6; " + START + "tap exit_button; " + Drive(60));
+		Assert.Contains("[GA] event level_passed_3", left.Output);
 	}
 
 	[Fact]
