@@ -672,12 +672,8 @@ public class GameController : MonoBehaviour, ITouchListener
 			if(PlayerFlowManager.IsFirstPlay())
 			{
 				PlayerFlowManager.FirstPlayDone();
-				CreateHero();
 			}
-			else
-			{
-				CreateHero();
-			}
+			CreateHero();
 		}
 		else
 		{			

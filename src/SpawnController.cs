@@ -430,26 +430,23 @@ public class SpawnController : MonoBehaviour {
                     conf.currentTime = 0;
                     float speed = CalculateSpeedY(l, conf.oposite);
 
-                    if (spawnMafiaCar && laneWhereToSpawnMafiaCar == l && spawnedCars[l].Count <= 4)
+                    if (spawnMafiaCar && laneWhereToSpawnMafiaCar == l)
                     {
-                        SpawnCar(l, speed, conf.oposite, CarType.MAFIA_CAR);
-                        spawnMafiaCar = false;
+                        spawnMafiaCar = !SpawnCar(l, speed, conf.oposite, CarType.MAFIA_CAR);
 
                         conf.nextSpawnInterval = CalculateNextSpawnInterval(l, speed, conf.oposite, 
                                                                             CarType.MAFIA_CAR);
                     }
-                    else if (spawnBankCar && laneWhereToSpawnBankCar == l && spawnedCars[l].Count <= 4)
+                    else if (spawnBankCar && laneWhereToSpawnBankCar == l)
                     {
-                        SpawnCar(l, speed, conf.oposite, CarType.BANK_CAR);
-                        spawnBankCar = false;
+                        spawnBankCar = !SpawnCar(l, speed, conf.oposite, CarType.BANK_CAR);
 
                         conf.nextSpawnInterval = CalculateNextSpawnInterval(l, speed, conf.oposite, 
                                                                             CarType.BANK_CAR);
                     }
-                    else if (spawnPoliceCar && laneWhereToSpawnPoliceCar == l && spawnedCars[l].Count <= 4)
+                    else if (spawnPoliceCar && laneWhereToSpawnPoliceCar == l)
                     {
-                        SpawnCar(l, speed, conf.oposite, CarType.POLICE_CAR);
-                        spawnPoliceCar = false;
+                        spawnPoliceCar = !SpawnCar(l, speed, conf.oposite, CarType.POLICE_CAR);
 
                         conf.nextSpawnInterval = CalculateNextSpawnInterval(l, speed, conf.oposite, 
                                                                             CarType.POLICE_CAR);
@@ -467,7 +464,7 @@ public class SpawnController : MonoBehaviour {
         }
     }
 
-    void SpawnCar(int laneNum, float speedY, bool oposite, CarType carType)
+    bool SpawnCar(int laneNum, float speedY, bool oposite, CarType carType)
     {
         Vector3 carPos = new Vector3(-GScreen.width, 0, SpawnParams.Z_GAME_ACTION);
 
@@ -475,11 +472,11 @@ public class SpawnController : MonoBehaviour {
 
         int numCarsOnLane = spawnedCars[laneNum].Count;
         
-        // A lane that already holds five tracked cars gets no more. The lane timer was reset
-        // anyway.
+        // A lane that already holds five tracked cars gets no more, and false tells the caller
+        // that nothing was spawned. The lane timer was reset anyway.
         if (numCarsOnLane > 4)
         {
-            return;
+            return false;
         }
 
         if (carType == CarType.NORMAL_CAR)
@@ -516,6 +513,7 @@ public class SpawnController : MonoBehaviour {
         controller.SetInitPosition(speedY);
 
         AddCarToSpawnedList(laneNum, car, speedY);
+        return true;
     }
 
     void AddCarToSpawnedList(int laneNum, GameObject car, float carSpeedY)
