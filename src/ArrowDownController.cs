@@ -8,8 +8,7 @@ public class ArrowDownController : MonoBehaviour {
 	
 	// Use this for initialization
 	private void Start () {
-		tk2dSprite sprite = GetComponent<tk2dSprite>();
-		spriteHeight = sprite.GetBounds().size.y;
+		spriteHeight = GetComponent<tk2dSprite>().GetBounds().size.y;
 		
 		Move();
 	}

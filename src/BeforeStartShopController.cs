@@ -119,9 +119,9 @@ public class BeforeStartShopController : MonoBehaviour {
         iTween.MoveTo(gameObject, iTween.Hash("x", 0, "time", 0.7f, "easetype", iTween.EaseType.easeOutQuint, "islocal", true, "oncomplete", "MenuOnScreen", "space", Space.Self));
 		
 
-		// This compares the GAMEPLAY value with the LEVELS enum value through int casts. Any other
+		// This compares the GAMEPLAY value with the LEVELS enum value. Any other
 		// value takes the else branch, which uses the every-5th free rule.
-		if ((int) GameState.GAMEPLAY == (int) GameState.Gameplay.LEVELS) {
+		if (GameState.GAMEPLAY == GameState.Gameplay.LEVELS) {
 			// Goggles tutorial: only goggles is shown, marked free, with no currency meter and no
 			// exit. Magnet becomes visible once goggles is taken.
 			if (GameState.CURRENT_LEVEL_NUM == 1 && !PlayerFlowManager.IsFlowTutorialDone(PlayerFlowManager.FlowTutorialStep.GOGGLES)) {

@@ -30,10 +30,8 @@ public class BombController : AbstractStaticItemController {
     }
 
     void OnTriggerEnter(Collider other) {
-        var tag = other.gameObject.tag;
-
         // A bomb is removed when it hits a car; contact with the hero is not handled here.
-        if (tag == "car") {
+        if (other.gameObject.tag == "car") {
             DestoryItem();
         }
     }

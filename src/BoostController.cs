@@ -7,9 +7,7 @@ public class BoostController : AbstractStaticItemController {
 
     private void OnTriggerEnter(Collider other) {
         Debug.Log("[HeroController] COLLIDES WITH ->" + other.gameObject.tag + "<-");
-        var tag = other.gameObject.tag;
-
-        if (tag == "hero") {
+        if (other.gameObject.tag == "hero") {
             DestoryItem();
         }
     }

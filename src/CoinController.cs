@@ -79,9 +79,7 @@ public class CoinController : AbstractStaticItemController {
     }
 
     void OnTriggerEnter(Collider other) {
-        var tag = other.gameObject.tag;
-
-        if (tag == "hero") {
+        if (other.gameObject.tag == "hero") {
             // The collider is removed first so no second trigger can fire before the item is gone.
             Destroy(GetComponent<BoxCollider>());
             DestoryItem();

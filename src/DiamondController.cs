@@ -67,9 +67,7 @@ public class DiamondController : AbstractStaticItemController {
     }
 
     void OnTriggerEnter(Collider other) {
-        var tag = other.gameObject.tag;
-
-        if (tag == "hero") {
+        if (other.gameObject.tag == "hero") {
             playAnim = false;
             // The collider is dropped before destruction so the hero cannot collect the same
             // diamond twice.

@@ -92,7 +92,7 @@ public class GameTutorialController : MonoBehaviour {
 		HideItems ();
 
         // Saved before the level starts, so the tutorial does not run again after a restart.
-        PlayerFlowManager.FlowTutorialDone(0);
+        PlayerFlowManager.FlowTutorialDone(PlayerFlowManager.FLOW_TUTORIAL.OVERALL_0);
 		StartFirstLevel ();
     }
 

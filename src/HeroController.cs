@@ -244,8 +244,7 @@ public class HeroController : AbstractItemController
         // The car stays a third of the way up the screen; only x changes between lanes.
         float y = GScreen.height / 3f;
         float z = SpawnParams.Z_GAME_ACTION;
-        Vector3 pos = new Vector3(x, y, z);
-        transform.position = pos;
+        transform.position = new Vector3(x, y, z);
     }
     
     /// <summary>
@@ -280,8 +279,7 @@ public class HeroController : AbstractItemController
         // At the left edge no move is queued, but the touch still counts as handled.
         if (previousLanePos != _currentLanePos)
         {
-            HeroMove move = new HeroMove(0, _currentLanePos);
-            moves.AddLast(move);
+            moves.AddLast(new HeroMove(0, _currentLanePos));
         }
 
         GameState.HERO_LANE_POS = _currentLanePos;
@@ -319,8 +317,7 @@ public class HeroController : AbstractItemController
 
         if (previousLanePos != _currentLanePos)
         {
-            HeroMove move = new HeroMove(0, _currentLanePos);
-            moves.AddLast(move);
+            moves.AddLast(new HeroMove(0, _currentLanePos));
         }
 
         GameState.HERO_LANE_POS = _currentLanePos;
@@ -352,8 +349,7 @@ public class HeroController : AbstractItemController
 
         if (previousLanePos != _currentLanePos)
         {
-            HeroMove move = new HeroMove(1, _currentLanePos);
-            moves.AddLast(move);
+            moves.AddLast(new HeroMove(1, _currentLanePos));
         }
         
         GameState.HERO_LANE_POS = _currentLanePos;
@@ -387,8 +383,7 @@ public class HeroController : AbstractItemController
 
         if (previousLanePos != _currentLanePos)
         {
-            HeroMove move = new HeroMove(1, _currentLanePos);
-            moves.AddLast(move);
+            moves.AddLast(new HeroMove(1, _currentLanePos));
         }
 
         GameState.HERO_LANE_POS = _currentLanePos;
@@ -722,8 +717,7 @@ public class HeroController : AbstractItemController
         {
             if (other.gameObject.tag == "car")
             {
-                CarType carType = other.gameObject.GetComponent<CarController>().CarTypeValue;
-                CollisionWithCar(carType);
+                CollisionWithCar(other.gameObject.GetComponent<CarController>().CarTypeValue);
             }
             else if (other.gameObject.tag == "coin")
             {
@@ -969,8 +963,7 @@ public class HeroController : AbstractItemController
         GameObject nearestCar = FindNearestMafiaCar();
         if(nearestCar != null)
         {
-            CarController carController = nearestCar.GetComponent<CarController>();
-            carController.ActivateTargetAim();
+            nearestCar.GetComponent<CarController>().ActivateTargetAim();
         }
         else
         {

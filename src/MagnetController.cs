@@ -9,9 +9,7 @@ public class MagnetController : AbstractStaticItemController {
     public static float MAGNET_TIME;
 
     private void OnTriggerEnter(Collider other) {
-        var tag = other.gameObject.tag;
-
-        if (tag == "hero") {
+        if (other.gameObject.tag == "hero") {
             DestoryItem();
         }
     }

@@ -36,9 +36,7 @@ public class ObstacleCloudController : MonoBehaviour {
 			x = (GScreen.width) + spriteWidth / 2 + Random.Range(0, spriteWidth / 2);
 		}
 		
-		float z = SpawnParams.Z_OBSTACLES;
-		
-		transform.position = new Vector3(x, _yPos, z);
+		transform.position = new Vector3(x, _yPos, SpawnParams.Z_OBSTACLES);
 		
 		if(GameState.GOGGLES_ACTIVE) {
 			sprite.color = transparentColor;

@@ -126,7 +126,7 @@ public class PersistManager  {
 	//Get the fuel level
 	public static int GetFuelLevel () {
 		// A fresh install starts with 7 fuel.
-		return PlayerPrefs.GetInt (GameParams.FUEL_LEVEL_NAME, 7);
+		return PlayerPrefs.GetInt (GameParams.FUEL_LEVEL_NAME, GameParams.MAX_FUEL_LEVEL);
 	}
 	
 	//SEt the fuel level for the give one
@@ -202,8 +202,7 @@ public class PersistManager  {
     public static bool IsFlowTutorialDone(int tutorialNum) {
         // Key is the prefix plus the tutorial number; this is separate from the unnumbered
         // TUTORIAL_DONE_NAME flag further down.
-        bool tutorialDone = PlayerPrefs.GetInt(GameParams.TUTORIAL_DONE_PREFIX_NAME + tutorialNum, 0) == 1;
-        return tutorialDone;
+        return PlayerPrefs.GetInt(GameParams.TUTORIAL_DONE_PREFIX_NAME + tutorialNum, 0) == 1;
     }
     public static void FlowTutorialDone(int tutorialNum) {
         PlayerPrefs.SetInt(GameParams.TUTORIAL_DONE_PREFIX_NAME + tutorialNum, 1);

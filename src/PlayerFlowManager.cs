@@ -40,7 +40,7 @@ public class PlayerFlowManager
 		
 		// The order matters: the level 4 and below-level-4 rules come last and override the
 		// tutorial flags.
-		bool canShowRocketButton = IsFlowTutorialDone (1);
+		bool canShowRocketButton = IsFlowTutorialDone (FLOW_TUTORIAL.OVERALL_1);
 		if (GameState.TUTORIAL_ACTIVE && GameState.TUTORIAL_NUM == 0) {
 			canShowRocketButton = false;
 		}
@@ -65,20 +65,12 @@ public class PlayerFlowManager
             return true;
         }
 
-		bool canShowBeforeStartShop = false;
-		
-		canShowBeforeStartShop = GameState.CURRENT_LEVEL_NUM > 0;
-		
-		return canShowBeforeStartShop;
+		return GameState.CURRENT_LEVEL_NUM > 0;
     }
 	
 	public static bool CanShowMenuIndicators ()
 	{
-		bool canShowMenuIndicators = false;
-
-		canShowMenuIndicators = !PersistManager.IsFirstPlay();
-
-		return canShowMenuIndicators;
+		return !PersistManager.IsFirstPlay();
     }
 
     public static bool CanShowEnergySystem()
@@ -94,9 +86,7 @@ public class PlayerFlowManager
             return true;
         }
 		
-		bool canShowArmor = PersistManager.IsFlowTutorialDone(0);
-		
-		return canShowArmor;
+		return PersistManager.IsFlowTutorialDone(FLOW_TUTORIAL.OVERALL_0);
 	}
 	
 	public static bool CanShowRevive ()

@@ -6,9 +6,7 @@ using UnityEngine;
 public class QuickFixController : AbstractStaticItemController {
 
     private void OnTriggerEnter(Collider other) {
-        var tag = other.gameObject.tag;
-
-        if (tag == "hero") {
+        if (other.gameObject.tag == "hero") {
             DestoryItem();
         }
     }

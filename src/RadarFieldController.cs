@@ -9,9 +9,7 @@ public class RadarFieldController : MonoBehaviour {
     public HeroBusted heroBusted;
 
     void OnTriggerEnter(Collider other) {
-        var tag = other.gameObject.tag;
-
-        if (tag == "hero") {
+        if (other.gameObject.tag == "hero") {
             if (!GameState.HERO_IMMORTAL && heroBusted != null) {
                 heroBusted();
             }

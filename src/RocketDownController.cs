@@ -37,7 +37,7 @@ public class RocketDownController : MonoBehaviour
         
         // It reappears above the target's x at half screen height and full size, then shrinks to
         // show it falling.
-        transform.transform.localPosition = new Vector3(_enemyTransform.position.x, GScreen.height / 2f, SpawnParams.Z_ROCKET_VALUE);
+        transform.localPosition = new Vector3(_enemyTransform.position.x, GScreen.height / 2f, SpawnParams.Z_ROCKET_VALUE);
         transform.localScale = new Vector3(10f, 10f, 10f);
 
         FlyDown();
@@ -98,8 +98,7 @@ public class RocketDownController : MonoBehaviour
         {
             if (_enemyTransform != null)
             {
-                float fromY = transform.position.y;
-                float distance = fromY - _enemyTransform.position.y;
+                float distance = transform.position.y - _enemyTransform.position.y;
                 // Speed grows with the vertical gap, so the rocket closes quickly and slows as it
                 // reaches the target, following it as it moves.
                 transform.Translate(Vector3.down * Time.deltaTime * distance * 10f, Space.World);

@@ -11,8 +11,7 @@ public class UpDownMover : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		tk2dSprite sprite = GetComponent<tk2dSprite>();
-		spriteHeight = sprite.GetBounds().size.y;
+		spriteHeight = GetComponent<tk2dSprite>().GetBounds().size.y;
 		Move();
 	}
 
