@@ -21,9 +21,9 @@ public abstract class AbstractItemController : MonoBehaviour {
 	protected Transform cameraTransform;
 
 	public void Awake() {
-		GameObject gameController = GameObject.Find(GameParams.GAME_CONTROLLER_NAME);
-		spawnController = gameController.GetComponent<SpawnController>();
-		this.gameController = gameController.GetComponent<GameController>();
+		GameObject gameControllerObject = GameObject.Find(GameParams.GAME_CONTROLLER_NAME);
+		spawnController = gameControllerObject.GetComponent<SpawnController>();
+		gameController = gameControllerObject.GetComponent<GameController>();
 	}
 	
 	/// <summary>

@@ -13,22 +13,22 @@ public class AudioController : MonoBehaviour {
 	void Awake() {
 		
 		tk2dSprite[] spriteArray = GetComponentsInChildren<tk2dSprite>();
-        foreach (tk2dSprite transform in spriteArray)
+        foreach (tk2dSprite sprite in spriteArray)
         {
-            if (transform.gameObject.name == "sound_icon_on")
+            if (sprite.gameObject.name == "sound_icon_on")
 			{
-                soundOn = transform.gameObject;
+                soundOn = sprite.gameObject;
 
-			} else if (transform.gameObject.name == "sound_icon_off") {
-                soundOff = transform.gameObject;
+			} else if (sprite.gameObject.name == "sound_icon_off") {
+                soundOff = sprite.gameObject;
 			}
-			else if (transform.gameObject.name == "music_icon_on")
+			else if (sprite.gameObject.name == "music_icon_on")
 			{
-                musicOn = transform.gameObject;
+                musicOn = sprite.gameObject;
 			}
-			else if (transform.gameObject.name == "music_icon_off")
+			else if (sprite.gameObject.name == "music_icon_off")
 			{
-                musicOff = transform.gameObject;
+                musicOff = sprite.gameObject;
 			}
         }
 		

@@ -8,8 +8,8 @@ public class BannerManager : MonoBehaviour {
 	/// </summary>
 	void Awake() {
 		
-		GameObject gameObject = GameObject.Find("ad_manager");
-		if(gameObject != null) {
+		GameObject adManager = GameObject.Find("ad_manager");
+		if(adManager != null) {
 			
 			Destroy(this.gameObject);
 		}

@@ -9,14 +9,14 @@ public class BoostParticleController : MonoBehaviour {
     float speedY = 100;
     private float lifeTime = 2f;
 
-    private bool go = true;
+    private bool alive = true;
     
     void Start() {
     }
 
     void Update() {
-        // go stops further updates in the frame where Destroy is still pending.
-        if (!go) {
+        // alive stops further updates in the frame where Destroy is still pending.
+        if (!alive) {
             return;
         }
 
@@ -25,7 +25,7 @@ public class BoostParticleController : MonoBehaviour {
         transform.Translate(Vector3.down * Time.deltaTime * speedY, Space.Self);
         speedY += 10;
         if (delta > lifeTime) {
-            go = false;
+            alive = false;
             Destroy(this.gameObject);
         }
     }

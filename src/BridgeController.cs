@@ -32,10 +32,10 @@ public class BridgeController : AbstractItemController {
 		// The loop variable hides the component's own transform property; only the children's
 		// sprites are recoloured.
 		foreach(Transform transform in transforms) {
-			tk2dSprite renderer = transform.gameObject.GetComponent<tk2dSprite>();
+			tk2dSprite sprite = transform.gameObject.GetComponent<tk2dSprite>();
 			
-			if(renderer != null) {
-				renderer.color = transparentColor;
+			if(sprite != null) {
+				sprite.color = transparentColor;
 			}
 		}
 	}

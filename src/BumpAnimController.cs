@@ -26,7 +26,7 @@ public class BumpAnimController : MonoBehaviour {
         spriteAnimator.Play();
     }
 
-    private void AnimComplete(tk2dSpriteAnimator sprite, tk2dSpriteAnimationClip clipId) {
+    private void AnimComplete(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip) {
         gameObject.SetActive(false);
 
         if (!PlayerFlowManager.ARMOR_TUTORIAL_DONE) {

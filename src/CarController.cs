@@ -136,27 +136,23 @@ public class CarController : AbstractItemController {
 		SpeedY = speedY;
 						
 		if (!_oposite) {
-			float randomPosition = 0.0f;
+			float startY = 0.0f;
 			// Cars faster than the hero enter from below the screen and overtake; slower ones
 			// enter from above. Both start 1.5 sprite heights outside the screen.
 			if (_speedY > GameState.HERO_SPEED_Y) {
-				randomPosition = -spriteHeight*3/2;
+				startY = -spriteHeight*3/2;
 			} else {
-				randomPosition =  GScreen.height + spriteHeight*3/2;
+				startY =  GScreen.height + spriteHeight*3/2;
 			}
 			
-			Vector3 offset = new Vector3(GameParams.LANE_ANCHOR_POINTS[_laneNum],randomPosition, SpawnParams.Z_GAME_ACTION);
-			
-			transform.position = offset;
+			transform.position = new Vector3(GameParams.LANE_ANCHOR_POINTS[_laneNum],startY, SpawnParams.Z_GAME_ACTION);
 		} else {
-			float randomPosition = 0.0f;
-			randomPosition =  GScreen.height + spriteHeight*3/2;
+			float startY = GScreen.height + spriteHeight*3/2;
 			
 			// rotate car to look as coming
 			transform.rotation = new Quaternion(180, 0, 0, 0);
 			
-			Vector3 offset = new Vector3(GameParams.LANE_ANCHOR_POINTS[_laneNum],randomPosition, SpawnParams.Z_GAME_ACTION);
-			transform.position = offset;
+			transform.position = new Vector3(GameParams.LANE_ANCHOR_POINTS[_laneNum],startY, SpawnParams.Z_GAME_ACTION);
 		}
 		
 		drive = true;				
@@ -165,11 +161,9 @@ public class CarController : AbstractItemController {
 	public void SetInitPositionForTutorial(float speedY) {		
 		SpeedY = speedY;
 		
-		float randomPosition = 0.0f;
-		randomPosition =  GScreen.height + spriteHeight*3/2;
+		float startY = GScreen.height + spriteHeight*3/2;
 		
-		Vector3 offset = new Vector3(GameParams.LANE_ANCHOR_POINTS[_laneNum],randomPosition, SpawnParams.Z_GAME_ACTION);
-		transform.position = offset;
+		transform.position = new Vector3(GameParams.LANE_ANCHOR_POINTS[_laneNum],startY, SpawnParams.Z_GAME_ACTION);
 		
 		drive = true;
 	}

@@ -105,7 +105,7 @@ public class CarsGarageController : MonoBehaviour {
             discountBadge.SetActive(true);
         }
 
-        SetArowsVisibility();
+        SetArrowsVisibility();
         SetCarItem();
         SetSelectionTick();
 
@@ -157,21 +157,21 @@ public class CarsGarageController : MonoBehaviour {
     /// Mirror of the purchase animation: counts up to the current balance, which must already
     /// include the award.
     /// </summary>
-    public void IncrementCurrencyAfterOfferwall(int valueToDecrement) {
+    public void IncrementCurrencyAfterOfferwall(int valueToIncrement) {
         iTween.PunchScale(globalTrashCurrency.gameObject, iTween.Hash("x", 1.1f, "y", 1.1f, "z", 1.1f, "time", 1.0f, "easetype", iTween.EaseType.linear, "islocal", true, "space", Space.World));
-        StartCoroutine(IncrementCurrency(valueToDecrement));
+        StartCoroutine(IncrementCurrency(valueToIncrement));
     }
 
-    IEnumerator IncrementCurrency(int valueToDecrement) {
+    IEnumerator IncrementCurrency(int valueToIncrement) {
         // Ceil-rounded steps of the same 15 x 1/30 s shape; the closing UpdateCurrency fixes any
         // overshoot.
-        float tempValue = GameParams.GLOBAL_TRASH_CURRENCY - valueToDecrement;
+        float tempValue = GameParams.GLOBAL_TRASH_CURRENCY - valueToIncrement;
         float destValue = GameParams.GLOBAL_TRASH_CURRENCY;
         float time = 0.5f;
         int iterations = 15;
 
         float chunkedTime = time / iterations;
-        float chunkedValue = Mathf.Ceil(valueToDecrement / (float)iterations);
+        float chunkedValue = Mathf.Ceil(valueToIncrement / (float)iterations);
 
         for (int i = 0; i < iterations; i++) {
             tempValue = tempValue + chunkedValue;
@@ -192,7 +192,7 @@ public class CarsGarageController : MonoBehaviour {
     /// Hides the arrow at each end of the 0..CARS_NUM-1 range; with CARS_NUM of 1 only the left
     /// arrow would hide.
     /// </summary>
-    private void SetArowsVisibility() {
+    private void SetArrowsVisibility() {
         if (CURRENT_CARS_INDEX == 0) {
             arrowLeft.SetActive(false);
             arrowRight.SetActive(true);
@@ -222,7 +222,7 @@ public class CarsGarageController : MonoBehaviour {
             discountBadge.SetActive(false);
         }
 
-        SetArowsVisibility();
+        SetArrowsVisibility();
         SetCarItem();
         SetSelectionTick();
     }
@@ -243,7 +243,7 @@ public class CarsGarageController : MonoBehaviour {
             discountBadge.SetActive(false);
         }
 
-        SetArowsVisibility();
+        SetArrowsVisibility();
         SetCarItem();
         SetSelectionTick();
     }

@@ -41,7 +41,7 @@ public class EndlessFailedController : MonoBehaviour {
 	private float starTime = 0.5f;
 	private float countTime = 0.5f;
 	
-	private int incCountIndex;
+	private int finishedCounters;
 	
 	private void Awake() {
 		gameController = GameObject.Find(GameParams.GAME_CONTROLLER_NAME).GetComponent<GameController>();
@@ -200,10 +200,10 @@ public class EndlessFailedController : MonoBehaviour {
 	}
 	
 	private void IncrementDone() {
-		incCountIndex++;
+		finishedCounters++;
 		// Waits for all three stage-0 counters. The count of 3 must match the coroutines started
 		// in CountFieldValues.
-		if (incCountIndex == 3) {
+		if (finishedCounters == 3) {
 			Recalculate();
 		}
 	}

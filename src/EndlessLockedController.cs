@@ -40,7 +40,7 @@ public class EndlessLockedController : MonoBehaviour {
 	
 	void PopupOutOfScreen() {
 		// The menu is told before self-destruction so it can allow the popup to be shown again.
-		mainMenuController.EndlessLockedPopupShown();
+		mainMenuController.EndlessLockedPopupDismissed();
 		Destroy(gameObject);
 	}
 }

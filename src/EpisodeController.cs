@@ -105,7 +105,7 @@ public class EpisodeController : MonoBehaviour {
 		}
 		
 		SetRaceButton();
-		bool showControl = CheckEpisodeUnlocked();
+		CheckEpisodeUnlocked();
 	}
 	
 	/// <summary>
@@ -168,12 +168,12 @@ public class EpisodeController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// unlockedPos is a 1-based level number. The old selection is read before SELECTED_LEVEL
+	/// levelNum is a 1-based level number. The old selection is read before SELECTED_LEVEL
 	/// changes, so that its SetLevelState redraws it as unselected.
 	/// </summary>
-	public void SetSelected(int unlockedPos) {
+	public void SetSelected(int levelNum) {
 		GameObject unselectObject = levels[GameParams.SELECTED_LEVEL - 1];
-		GameParams.SELECTED_LEVEL = unlockedPos;
+		GameParams.SELECTED_LEVEL = levelNum;
 		unselectObject.GetComponent<LevelController>().SetLevelState();
 		
 		SetRaceButton();

@@ -14,9 +14,9 @@ public class FanfareStarController : MonoBehaviour {
 	}
 
 	void Update() {
-		float d = Time.realtimeSinceStartup - lastTime;
+		float elapsed = Time.realtimeSinceStartup - lastTime;
 		lastTime = Time.realtimeSinceStartup;
-		liveTime += d;
+		liveTime += elapsed;
 
 		// Fades 10/255 per frame rather than per second, so the star is clear after about 26
 		// frames but is destroyed only after 2 real seconds.

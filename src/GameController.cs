@@ -155,7 +155,7 @@ public class GameController : MonoBehaviour, ITouchListener
 	
 	public GameObject loadingTextPrefab;
 	
-	private bool rocketTuturial2Shown = false;
+	private bool rocketTutorial2Shown = false;
 	
 	private bool levelComplete = false;
 	
@@ -449,8 +449,6 @@ public class GameController : MonoBehaviour, ITouchListener
 	        return;
 		}
 		
-		float x = touch.position.x;
-		
 		heroControlPressed = true;
 		
 		// Touches at exactly half the screen width count as left.
@@ -601,8 +599,6 @@ public class GameController : MonoBehaviour, ITouchListener
 			beforeStartStore = Instantiate(beforeStartStorePrefab) as GameObject;
 		    beforeStartStore.transform.parent = anchorMiddleCenter;
 		
-		    BeforeStartShopController beforeStartShop = beforeStartStore.GetComponent<BeforeStartShopController>();
-			
 			startCounterController.CurrentValue = 5;
 			
 			HideHudButtons();
@@ -832,7 +828,7 @@ public class GameController : MonoBehaviour, ITouchListener
 		// Both values must be restored together. The fixed step was zeroed in PauseGame and comes
 		// back from GameParams, not from whatever it held before the pause.
 		Time.timeScale = 1.0f;
-		Time.fixedDeltaTime = GameParams.DEFAULT_FIXED_TIMESTAMP;
+		Time.fixedDeltaTime = GameParams.DEFAULT_FIXED_TIMESTEP;
 		
 		SetState(GameState.State.GAME_STATE_PLAY);
 		
@@ -1313,7 +1309,7 @@ public class GameController : MonoBehaviour, ITouchListener
 		
 		// The opposite-direction distance only grows while HERO_LANE_POS is below 4. It uses the
 		// same ceiling step as the main distance.
-		if(GameState.HERO_LANE_POS < 4)
+		if(GameState.HERO_LANE_POS < (int)GameState.MainLanes.LANE_NUM_4)
 		{
 			GameState.CURRENT_OPOSITE_DISTANCE = Mathf.CeilToInt(GameState.CURRENT_OPOSITE_DISTANCE + GameState.HERO_SPEED_Y / 1000f);
 			
@@ -1387,12 +1383,12 @@ public class GameController : MonoBehaviour, ITouchListener
 	{
 		// This flag blocks duplicate prompts for the 5 seconds that one is visible. It is cleared
 		// afterwards, so the prompt can appear again.
-		if(rocketTuturial2Shown)
+		if(rocketTutorial2Shown)
 		{
 			return;
 		}
 		
-		rocketTuturial2Shown = true;
+		rocketTutorial2Shown = true;
 		
 		tutorialRocket2 = Instantiate(tutorialRocket2Prefab) as GameObject;
 		tutorialRocket2.transform.parent = anchorMiddleCenter;
@@ -1407,7 +1403,7 @@ public class GameController : MonoBehaviour, ITouchListener
 		
 		Destroy(tutorialRocket2);
 		
-		rocketTuturial2Shown = false;
+		rocketTutorial2Shown = false;
 	}
 	
 	public void ShowBankTutorial() 
@@ -1775,8 +1771,7 @@ public class GameController : MonoBehaviour, ITouchListener
 		}
 		else if(SCREEN == GameScreen.REVIVE_MENU)
 		{
-		    ReviveController rc = revive.GetComponent<ReviveController>();
-		    rc.ResetProgressValue();		
+		    revive.GetComponent<ReviveController>().ResetProgressValue();		
 		}
 	}
 	
@@ -1788,8 +1783,7 @@ public class GameController : MonoBehaviour, ITouchListener
 		{
 			GA.API.Design.NewEvent(AnalyticsParams.DSGN_GAMEPLAY_POWERUP_TAPJOY_COINS_EARNED, coins);
 			
-			BeforeStartShopController bssc = beforeStartStore.GetComponent<BeforeStartShopController>();
-		    bssc.UpdateTrashCurrency();
+		    beforeStartStore.GetComponent<BeforeStartShopController>().UpdateTrashCurrency();
 		}
 		else if(SCREEN == GameScreen.REVIVE_MENU)
 		{
@@ -1805,10 +1799,10 @@ public class GameController : MonoBehaviour, ITouchListener
 			
 			// The after-game currency meter may be missing, so each lookup is checked for null
 			// before its text is updated.
-			GameObject globalTrashCurrencyController = GameObject.FindGameObjectWithTag("currency_meter");
-			if(globalTrashCurrencyController != null)
+			GameObject currencyMeter = GameObject.FindGameObjectWithTag("currency_meter");
+			if(currencyMeter != null)
 			{
-				GameObject globalTrashCurrencyValueObject = GameUtils.FindChild(globalTrashCurrencyController, "trash_currency_value");
+				GameObject globalTrashCurrencyValueObject = GameUtils.FindChild(currencyMeter, "trash_currency_value");
 				if(globalTrashCurrencyValueObject != null)
 				{
 					tk2dTextMesh text = globalTrashCurrencyValueObject.GetComponent<tk2dTextMesh>();

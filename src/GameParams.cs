@@ -99,7 +99,7 @@ public class GameParams {
 	/// <summary>
 	/// 0.02 s is Unity's default fixed timestep, which is 50 physics steps per second.
 	/// </summary>
-	public static float DEFAULT_FIXED_TIMESTAMP = 0.02f;
+	public static float DEFAULT_FIXED_TIMESTEP = 0.02f;
 	
 	public static string UPPER_LEFT_ANCHOR_NAME = "upper_left_anchor";
     public static string UPPER_RIGHT_ANCHOR_NAME = "upper_right_anchor";

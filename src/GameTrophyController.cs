@@ -55,20 +55,20 @@ public class GameTrophyController : MonoBehaviour {
 	
 	private void CheckTotalCoinsAchieved () {
 		
-		float playerDistance = NotYetAdded (GameState.COINS_COLLECTED, Trophy.TrophyType.COINS);
-		float totalDistance = GameParams.TROPHY_TOTAL_COINS + playerDistance;		
+		float playerValue = NotYetAdded (GameState.COINS_COLLECTED, Trophy.TrophyType.COINS);
+		float totalValue = GameParams.TROPHY_TOTAL_COINS + playerValue;		
 		
-		if (!PersistManager.IsTrophyAchieved (4) && totalDistance >= GameParams.TROPHY_COINS_1) {
+		if (!PersistManager.IsTrophyAchieved (4) && totalValue >= GameParams.TROPHY_COINS_1) {
 			trophiesAchieved.AddFirst (4);
 		}
-		if (!PersistManager.IsTrophyAchieved (5) && totalDistance >= GameParams.TROPHY_COINS_2) {
+		if (!PersistManager.IsTrophyAchieved (5) && totalValue >= GameParams.TROPHY_COINS_2) {
 			trophiesAchieved.AddFirst (5);
 		}
-		if (!PersistManager.IsTrophyAchieved (6) && totalDistance >= GameParams.TROPHY_COINS_3) {
+		if (!PersistManager.IsTrophyAchieved (6) && totalValue >= GameParams.TROPHY_COINS_3) {
 			trophiesAchieved.AddFirst (6);
 		}
 		
-		PersistManager.AppendTrophyTotalValue (playerDistance, Trophy.TrophyType.COINS);
+		PersistManager.AppendTrophyTotalValue (playerValue, Trophy.TrophyType.COINS);
 	}
 	
 	private void CheckTotalOpositeDistanceAchieved () { 
@@ -89,20 +89,20 @@ public class GameTrophyController : MonoBehaviour {
 	}
 	
 	private void CheckTotalKillAchieved () { 
-		float playerDistance = NotYetAdded (GameState.MAFIA_CAR_KILLED, Trophy.TrophyType.KILL);
-		float totalDistance = GameParams.TROPHY_TOTAL_KILL + playerDistance;       		
+		float playerValue = NotYetAdded (GameState.MAFIA_CAR_KILLED, Trophy.TrophyType.KILL);
+		float totalValue = GameParams.TROPHY_TOTAL_KILL + playerValue;       		
 		
-		if (!PersistManager.IsTrophyAchieved (10) && totalDistance >= GameParams.TROPHY_KILL_1) {
+		if (!PersistManager.IsTrophyAchieved (10) && totalValue >= GameParams.TROPHY_KILL_1) {
 			trophiesAchieved.AddFirst (10);
 		}
-		if (!PersistManager.IsTrophyAchieved (11) && totalDistance >= GameParams.TROPHY_KILL_2) {
+		if (!PersistManager.IsTrophyAchieved (11) && totalValue >= GameParams.TROPHY_KILL_2) {
 			trophiesAchieved.AddFirst (11);
 		}
-		if (!PersistManager.IsTrophyAchieved (12) && totalDistance >= GameParams.TROPHY_KILL_3) {
+		if (!PersistManager.IsTrophyAchieved (12) && totalValue >= GameParams.TROPHY_KILL_3) {
 			trophiesAchieved.AddFirst (12);
 		}
 		
-		PersistManager.AppendTrophyTotalValue (playerDistance, Trophy.TrophyType.KILL);
+		PersistManager.AppendTrophyTotalValue (playerValue, Trophy.TrophyType.KILL);
 	}
 	
 	private void CheckTotalMaxSpeedAchieved () { 	
@@ -149,20 +149,20 @@ public class GameTrophyController : MonoBehaviour {
 	}
 	
 	private void CheckTotalDiamondsAchieved () { 
-		float playerDistance = NotYetAdded (GameState.DIAMONDS_COLLECTED, Trophy.TrophyType.DIAMONDS);
-		float totalDistance = GameParams.TROPHY_TOTAL_DIAMONDS + playerDistance;       		
+		float playerValue = NotYetAdded (GameState.DIAMONDS_COLLECTED, Trophy.TrophyType.DIAMONDS);
+		float totalValue = GameParams.TROPHY_TOTAL_DIAMONDS + playerValue;       		
 		
-		if (!PersistManager.IsTrophyAchieved (19) && totalDistance >= GameParams.TROPHY_DIAMONDS_1) {
+		if (!PersistManager.IsTrophyAchieved (19) && totalValue >= GameParams.TROPHY_DIAMONDS_1) {
 			trophiesAchieved.AddFirst (19);
 		}
-		if (!PersistManager.IsTrophyAchieved (20) && totalDistance >= GameParams.TROPHY_DIAMONDS_2) {
+		if (!PersistManager.IsTrophyAchieved (20) && totalValue >= GameParams.TROPHY_DIAMONDS_2) {
 			trophiesAchieved.AddFirst (20);
 		}
-		if (!PersistManager.IsTrophyAchieved (21) && totalDistance >= GameParams.TROPHY_DIAMONDS_3) {
+		if (!PersistManager.IsTrophyAchieved (21) && totalValue >= GameParams.TROPHY_DIAMONDS_3) {
 			trophiesAchieved.AddFirst (21);
 		}
 		
-		PersistManager.AppendTrophyTotalValue (playerDistance, Trophy.TrophyType.DIAMONDS);
+		PersistManager.AppendTrophyTotalValue (playerValue, Trophy.TrophyType.DIAMONDS);
 	}
 
 	public bool Next () {

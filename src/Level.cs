@@ -42,9 +42,9 @@ public class Level {
 	private int _criteriumMinDistance = 1000;
 	public int CriteriumMinDistance { get { return _criteriumMinDistance;} set{ _criteriumMinDistance = value;} }
 		
-	public Level(int _levelNumValue, LevelType _levelTypeValue) {
-		_levelNum = _levelNumValue;
-		_levelType = _levelTypeValue;
+	public Level(int levelNum, LevelType levelType) {
+		_levelNum = levelNum;
+		_levelType = levelType;
 	}
 	
 	/// <summary>

@@ -464,11 +464,11 @@ public class LevelCompletedController : MonoBehaviour {
 			star.transform.localPosition = startPos;
 
 			// Random.Range on ints excludes the upper bound, so offsets run from -200 to 199.
-			float randomOff = startPos.x + Random.Range(-200, 200);
+			float randomOffX = startPos.x + Random.Range(-200, 200);
 			float randomOffY = startPos.y + Random.Range(-200, 200);
 			
 			iTween.MoveTo(star, iTween.Hash(
-				"x", randomOff,
+				"x", randomOffX,
 				"y", randomOffY,
 				"islocal", true,
 				"time", 1f,

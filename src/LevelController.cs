@@ -124,10 +124,10 @@ public class LevelController : MonoBehaviour {
 	/// moved to whichever child is visible so it is drawn with it.
 	/// </summary>
 	public void SetLevelState() {
-		bool locked = rawLevelNum > GameParams.LAST_UNLOCKED_LEVEL;
+		bool isLocked = rawLevelNum > GameParams.LAST_UNLOCKED_LEVEL;
 				
-		if(locked) {
-			this.locked.SetActive(true);
+		if(isLocked) {
+			locked.SetActive(true);
 			buttonForUnlocked.enabled = false;
 		}
 		else {

@@ -274,15 +274,15 @@ public class LevelFailedController : MonoBehaviour {
 	
 	void Fanfare()
 	{
-		Vector3 diceMeterTargetPos = currencyMeter.transform.localPosition;
-		diceMeterTargetPos = new Vector3(diceMeterTargetPos.x, diceMeterTargetPos.y, SpawnParams.Z_INGAME_MENU - 2);
+		Vector3 meterPos = currencyMeter.transform.localPosition;
+		meterPos = new Vector3(meterPos.x, meterPos.y, SpawnParams.Z_INGAME_MENU - 2);
 		for(int i = 0; i < 20; i++) {
 			GameObject star = (GameObject)Instantiate(fanfareStarPrefab);
 			star.transform.parent = anchorUpperRight;
-			star.transform.localPosition = diceMeterTargetPos;
+			star.transform.localPosition = meterPos;
 			
-			float randomX = diceMeterTargetPos.x + Random.Range(-200, 200);
-			float randomY = diceMeterTargetPos.y + Random.Range(-200, 200);
+			float randomX = meterPos.x + Random.Range(-200, 200);
+			float randomY = meterPos.y + Random.Range(-200, 200);
 			
 			// The stars ignore the time scale, so the burst still plays when time is slowed or
 			// stopped.

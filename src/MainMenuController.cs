@@ -74,8 +74,7 @@ public class MainMenuController: MonoBehaviour {
 	/// </summary>
 	private void Awake() {
 		MusicManager.GetInstance().PlayMusic(MusicManager.MusicType.MENU_THEME);
-		tk2dCamera camera = GameObject.Find(GameParams.MAIN_CAMERA_NAME).GetComponent<tk2dCamera>();
-		PortingHelper.FixStatusBar(camera);
+		PortingHelper.FixStatusBar(GameObject.Find(GameParams.MAIN_CAMERA_NAME).GetComponent<tk2dCamera>());
 
 		mainCameraTransform = GameObject.Find(GameParams.MAIN_CAMERA_NAME).transform;
 		menuCameraTransform = GameObject.Find(GameParams.MENU_CAMERA_NAME).transform;
@@ -285,7 +284,7 @@ public class MainMenuController: MonoBehaviour {
 	/// <summary>
 	/// Called by the locked popup when it closes; it undoes every change EndlessRace made.
 	/// </summary>
-	public void EndlessLockedPopupShown() {
+	public void EndlessLockedPopupDismissed() {
 		SetScreen(MenuScreen.MAIN_MENU);
 		endlessPopupOnScreen = false;
 		faderController.SetInactive();

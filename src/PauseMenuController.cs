@@ -32,7 +32,7 @@ public class PauseMenuController : MonoBehaviour {
 		// Leaving from pause has to restore normal time and physics steps, or the menu scene would
 		// load still frozen.
 		Time.timeScale = 1.0f;
-		Time.fixedDeltaTime = GameParams.DEFAULT_FIXED_TIMESTAMP;
+		Time.fixedDeltaTime = GameParams.DEFAULT_FIXED_TIMESTEP;
 		
 		Destroy(gameObject);
 		gameController.ShowLoading();

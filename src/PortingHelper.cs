@@ -184,17 +184,17 @@ public class PortingHelper : MonoBehaviour
 	public static Vector2 GetFlyingCoinsPointUpperRight( GameObject go )
 	{
 		// Half the cropped height, plus the object's local y, gives the height of the point.
-		float W = TARGET_CROPPED_HEIGHT / 2;
-		float H = W + go.transform.localPosition.y;
+		float halfCroppedHeight = TARGET_CROPPED_HEIGHT / 2;
+		float y = halfCroppedHeight + go.transform.localPosition.y;
 
-		return new Vector2( GScreen.width / 2 + go.transform.localPosition.x, H );
+		return new Vector2( GScreen.width / 2 + go.transform.localPosition.x, y );
 	}
 
 	public static Vector2 GetFlyingCoinsPointUpperLeft( GameObject go )
 	{
-		float W = TARGET_CROPPED_HEIGHT / 2;
-		float H = W + go.transform.localPosition.y;
+		float halfCroppedHeight = TARGET_CROPPED_HEIGHT / 2;
+		float y = halfCroppedHeight + go.transform.localPosition.y;
 		
-		return new Vector2( -GScreen.width / 2 + go.transform.localPosition.x, H );
+		return new Vector2( -GScreen.width / 2 + go.transform.localPosition.x, y );
 	}
 }

@@ -43,13 +43,13 @@ public class RocketButtonController : MonoBehaviour {
 		// A tap while recharging only plays the empty-clip sound; no rocket is launched.
 		if(!recharging) { 
 			gameController.LaunchRocket();
-			RocketRecharging();
+			StartRecharging();
 		} else { 
 			MusicManager.GetInstance().PlaySound("emptyclip");
 		}
 	}
 	
-	private void RocketRecharging() {
+	private void StartRecharging() {
 		// Refill runs from 0.1 to 0.65 and then snaps to full.
 		rechargeBar = 0.1f;
 		recharge.ClipRect = new Rect(0f, 0, 1, rechargeBar);

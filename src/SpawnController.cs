@@ -564,8 +564,8 @@ public class SpawnController : MonoBehaviour {
         float speedY;
         if (!oposite)
         {
-            // Same-direction lanes get slower the further they sit from the last lane. On HD, lane
-            // 13 runs at start speed -200, and each lower lane loses 30 more.
+            // Same-direction lanes get faster the further they sit from the last lane. On HD, lane
+            // 13 runs at start speed -200, and each lower lane gains 30.
             int lanesBehindStart = Mathf.Abs(laneNum - (GameParams.ROAD_LANE_NUM - 1));
             float calculatedLaneSpeedDifference;
             if (PortingHelper.SCHEME_HD)
@@ -860,19 +860,19 @@ public class SpawnController : MonoBehaviour {
         // newest mafia car in that lane, or null.
         laneNum--;
 
-        GameObject enemyCarController = null;
+        GameObject enemyCar = null;
         LinkedList<GameObject> carsInLane = spawnedCars[laneNum];
         foreach (GameObject carSpawned in carsInLane)
         {
             CarController carController = carSpawned.GetComponent<CarController>();
             if (carController.CarTypeValue == CarType.MAFIA_CAR)
             {
-                enemyCarController = carSpawned;
+                enemyCar = carSpawned;
                 break;
             }
         }
 
-        return enemyCarController;
+        return enemyCar;
     }
 
     public void SpawnMissed(float delay)

@@ -56,10 +56,10 @@ public class StartLevelController : MonoBehaviour {
 	}
 	
 	private void SetStartMenu() {
-		tk2dTextMesh level_num = GameUtils.FindChild(gameObject, "level_num_value").GetComponent<tk2dTextMesh>();
+		tk2dTextMesh levelNum = GameUtils.FindChild(gameObject, "level_num_value").GetComponent<tk2dTextMesh>();
 		// CURRENT_LEVEL_NUM is zero-based; the label shows it one-based, so index 0 reads "1".
-		level_num.text = "" + (GameState.CURRENT_LEVEL_NUM + 1);
-		level_num.Commit();
+		levelNum.text = "" + (GameState.CURRENT_LEVEL_NUM + 1);
+		levelNum.Commit();
 		
 		// CURRENT_LEVEL_NUM must be 0..29 and Level.CreateLevels must already have run, or this
 		// entry is out of range or null.

@@ -44,8 +44,8 @@ public class StoreItemController : MonoBehaviour {
 		ingameStoreController.Show();
 	}
 	
-	private void CreateItem(InGameStoreController.StoreType _type, bool first) {
-		InGameStoreItem item = new InGameStoreItem(_type);
+	private void CreateItem(InGameStoreController.StoreType type, bool first) {
+		InGameStoreItem item = new InGameStoreItem(type);
 		if(first) {
 			itemsToShow.AddFirst(item);
 		} else {

@@ -250,7 +250,7 @@ public class TapjoyManager : MonoBehaviour
                 }
                 // The menu gets time back with the default fixed step, as gameplay does.
                 Time.timeScale = 1;
-                Time.fixedDeltaTime = GameParams.DEFAULT_FIXED_TIMESTAMP;
+                Time.fixedDeltaTime = GameParams.DEFAULT_FIXED_TIMESTEP;
             }
             else if (gameLocation == "gameplay")
             {
@@ -258,7 +258,7 @@ public class TapjoyManager : MonoBehaviour
                 // without the null check used in the other handlers.
                 gameController.AboutToEarnCoins();
                 Time.timeScale = 1;
-                Time.fixedDeltaTime = GameParams.DEFAULT_FIXED_TIMESTAMP;
+                Time.fixedDeltaTime = GameParams.DEFAULT_FIXED_TIMESTEP;
             }
         }
     }
