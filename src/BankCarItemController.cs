@@ -17,8 +17,8 @@ public class BankCarItemController : MonoBehaviour {
         // Lifetime is measured in real time, so it expires even while the time scale is paused.
         lastTime = Time.realtimeSinceStartup;
         sprite = gameObject.GetComponent<tk2dSprite>();
-        back = Random.Range(0, 100) > 50 ? true : false;
-        up = Random.Range(0, 100) > 50 ? true : false;
+        back = Random.Range(0, 100) > 50;
+        up = Random.Range(0, 100) > 50;
 	}
     
 	void Update() {

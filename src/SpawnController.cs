@@ -189,7 +189,7 @@ public class SpawnController : MonoBehaviour {
     {
         // Random.Range on ints excludes the max, so this draws 0..98; values 51..98 (48 of 99)
         // pick the left side.
-        bool fromLeft = UnityEngine.Random.Range(0, 99) > 50 ? true : false;
+        bool fromLeft = UnityEngine.Random.Range(0, 99) > 50;
         
         // The four heights are 1.5, 1.25, 1.0 and 0.75 screen heights; at a screen height of 800
         // they are 1200, 1000, 800 and 600.
